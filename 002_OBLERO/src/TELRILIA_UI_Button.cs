@@ -49,6 +49,11 @@ namespace OBLERO
 		/// </summary>
         private Rectangle m_DrawArea;
 
+        /// <summary>
+        /// The button's screen bounds, used for the mouse tests
+        /// </summary>
+        private Rectangle m_DisplayBounds;
+
 		/// <summary>
 		/// The entity bitmap color tint.
 		/// </summary>

@@ -16,7 +16,7 @@ namespace OBLERO
 
         public TELRILIA_UI_Container(int x, int y, int width, int height, Color clearColor)
         {
-            this.mBounds = new Rectangle(x, y, width, height);
+            this.m_Bounds = new Rectangle(x, y, width, height);
             m_Items = new List<TELRILIA_UI_Item>();
             m_ClearColor = clearColor;
             m_ClearBackground = true;
@@ -46,12 +46,12 @@ namespace OBLERO
         {
             get
             {
-                return this.mBounds.X;
+                return this.m_Bounds.X;
             }
 
             set
             {
-                this.mBounds.X = value;
+                this.m_Bounds.X = value;
             }
         }
 
@@ -59,12 +59,12 @@ namespace OBLERO
         {
             get
             {
-                return this.mBounds.Y;
+                return this.m_Bounds.Y;
             }
 
             set
             {
-                this.mBounds.Y = value;
+                this.m_Bounds.Y = value;
             }
         }
 
@@ -72,12 +72,12 @@ namespace OBLERO
         {
             get
             {
-                return mBounds.Width;
+                return m_Bounds.Width;
             }
 
             set
             {
-                mBounds.Width = value;
+                m_Bounds.Width = value;
             }
         }
 
@@ -85,12 +85,12 @@ namespace OBLERO
         {
             get
             {
-                return this.mBounds.Height;
+                return this.m_Bounds.Height;
             }
 
             set
             {
-                this.mBounds.Height = value;
+                this.m_Bounds.Height = value;
             }
         }
 
@@ -123,7 +123,7 @@ namespace OBLERO
 
         public override void SetHighlighted(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 foreach (TELRILIA_UI_Item item in m_Items)
                     item.Item.SetHighlighted(mousePosition);
@@ -133,7 +133,7 @@ namespace OBLERO
 
         public override void SetSelected(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 foreach (TELRILIA_UI_Item item in m_Items)
                     item.Item.SetSelected(mousePosition);
@@ -155,9 +155,9 @@ namespace OBLERO
                 {
                     uint[] data = new uint[1];
                     data[0] = m_ClearColor.PackedValue;
-                    Texture2D clearTexture = new Texture2D(graphics, 1, 1, 1, TextureUsage.Tiled, SurfaceFormat.Color);
+                    Texture2D clearTexture = new Texture2D(graphics, 1, 1, false, SurfaceFormat.Color);
                     clearTexture.SetData<uint>(data);
-                    spriteBatch.Draw(clearTexture, this.mBounds, Color.White);
+                    spriteBatch.Draw(clearTexture, this.m_Bounds, Color.White);
                 }
                 foreach (TELRILIA_UI_Item  item in m_Items)
                     item.Draw(graphics, spriteBatch);
@@ -167,7 +167,7 @@ namespace OBLERO
 
         protected internal virtual bool LeftMouseButtonDrag(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
                 TELRILIA_UI_Item item = null;
@@ -184,7 +184,7 @@ namespace OBLERO
 
         protected internal virtual bool LeftMouseButtonDown(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
                 TELRILIA_UI_Item item = null;
@@ -201,7 +201,7 @@ namespace OBLERO
 
         protected internal virtual bool LeftMouseButtonReleased(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
                 TELRILIA_UI_Item item = null;
@@ -218,7 +218,7 @@ namespace OBLERO
 
         protected internal virtual bool RightMouseButtonDrag(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
                 TELRILIA_UI_Item item = null;
@@ -235,7 +235,7 @@ namespace OBLERO
 
         protected internal virtual bool RightMouseButtonDown(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
                 TELRILIA_UI_Item item = null;
@@ -253,7 +253,7 @@ namespace OBLERO
 
         protected internal virtual bool RightMouseButtonReleased(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
                 TELRILIA_UI_Item item = null;
@@ -270,7 +270,7 @@ namespace OBLERO
 
         protected internal virtual bool MouseMoved(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
                 TELRILIA_UI_Item item = null;
@@ -288,7 +288,7 @@ namespace OBLERO
 
         protected internal virtual bool MiddleMouseButtonDown(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
                 TELRILIA_UI_Item item = null;
@@ -305,7 +305,7 @@ namespace OBLERO
 
         protected internal virtual bool MiddleMouseButtonReleased(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
                 TELRILIA_UI_Item item = null;
@@ -322,7 +322,7 @@ namespace OBLERO
 
         protected internal virtual bool MiddleMouseButtonDrag(Point mousePosition)
         {
-            if (mBounds.Contains(mousePosition))
+            if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
                 TELRILIA_UI_Item item = null;

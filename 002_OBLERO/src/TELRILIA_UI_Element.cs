@@ -11,7 +11,7 @@ namespace OBLERO
         /// <summary>
         /// Dimensions of the UI element
         /// </summary>
-        protected Rectangle mBounds = new Rectangle();
+        protected Rectangle m_Bounds = new Rectangle();
 
         /// <summary>
         /// Flag determines whether ui element is visible or not
@@ -38,7 +38,7 @@ namespace OBLERO
         /// <returns></returns>
         public virtual Rectangle GetBounds()
         {
-            return mBounds;
+            return m_Bounds;
         }
 
         /// <summary>

@@ -114,7 +114,7 @@ namespace OBLERO
             m_SpriteBatch = new SpriteBatch(m_Graphics);
 
             // Initialize the base container to occupy the entire surface area of the game's viewport, transparent background
-            m_BaseContainer = new TELRILIA_UI_Container(m_Graphics.Viewport.X, m_Graphics.Viewport.Y, m_Graphics.Viewport.Width, m_Graphics.Viewport.Height, Color.TransparentWhite);
+            m_BaseContainer = new TELRILIA_UI_Container(m_Graphics.Viewport.X, m_Graphics.Viewport.Y, m_Graphics.Viewport.Width, m_Graphics.Viewport.Height, Color.Transparent);
 
             // Make sure the container's background is always transparent
             m_BaseContainer.ClearBackground = false;

@@ -32,7 +32,7 @@ namespace OBLERO
         public void AddRadioButton(TELRILIA_UI_RadioButton radioButton)
         {
             m_RadioButtons.Add(radioButton);
-            mBounds = radioButton.GetBounds();
+            m_Bounds = radioButton.GetBounds();
         }
 
         public void RemoveRadioButton(TELRILIA_UI_RadioButton radioButton)
