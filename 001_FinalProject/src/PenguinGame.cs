@@ -215,6 +215,11 @@ namespace FinalProject
 			base.Draw(gameTime);
 		}
 		
+		public XNA_UI_GUI GUI
+		{
+			get { return m_GUI; }
+		}
+		
 		public Model Model
 		{
 			get { return m_Model; }

@@ -1,0 +1,237 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+using OBLERO;
+using UWB_XNALib;
+using XNA_UI_Controls;
+using FinalProject;
+
+namespace Tests
+{
+	//the editing panels over the running game, clicked through the game's own GUI
+	[Collection("Game")]
+	public class PanelTests
+	{
+		GameFixture m_Fixture;
+		PenguinGame m_Game;
+		XNA_UI_GUI m_GUI;
+		SceneTreeXformInfoPrimitiveControl m_Control;
+		TELRILIA_UI_Container m_Xform, m_Prim;
+		TELRILIA_UI_TreeView m_Tree;
+		
+		public PanelTests(GameFixture fixture)
+		{
+			m_Fixture = fixture;
+			m_Game = fixture.Game;
+			m_GUI = m_Game.GUI;
+			GameFixture.Hold();
+			m_GUI.IsVisible = true;
+			m_Fixture.Step(1);
+			m_Control = (SceneTreeXformInfoPrimitiveControl)m_GUI.GetItem("SceneTreeXformPrimitive Control");
+			m_Xform = (TELRILIA_UI_Container)m_Control.GetItem("XformInfoControl");
+			m_Prim = (TELRILIA_UI_Container)m_Control.GetItem("Primitive Control");
+			m_Tree = (TELRILIA_UI_TreeView)((TELRILIA_UI_Container)m_Control.GetItem("SceneTreeControl")).GetItem("ObjectsTreeView");
+		}
+		
+		[Fact]
+		public void TreeClickSelectsTheNodeForThePanelsAndTheModel()
+		{
+			UWB_SceneNode root = m_Game.Model.GetRootNode(), penguin = Penguin;
+			Click(m_Tree.GetChild("Penguin").Label.GetBounds().Center);//Scene below is then a change
+			Click(m_Tree.GetRoot().Label.GetBounds().Center);
+			m_Fixture.Step(1);
+			Assert.Same(root, m_Control.GetActiveNode());
+			Assert.Same(root, Field(m_Game.Model, typeof(Model), "m_pActiveNode"));
+			
+			UWB_XFormInfo xf = penguin.getXFormInfo();
+			Vector3 saved = xf.GetTranslation();
+			xf.SetTranslation(new Vector3(1.5f, 2.5f, -3.5f));
+			Click(m_Tree.GetChild("Penguin").Label.GetBounds().Center);
+			Assert.Same(penguin, m_Control.GetActiveNode());
+			Assert.Equal(new int[] { 15, 25, -35 }, new int[] { Slider(m_Xform, "xSliderBar").Value, Slider(m_Xform, "ySliderBar").Value, Slider(m_Xform, "zSliderBar").Value });
+			Assert.True((bool)Field(m_GUI, typeof(TELRILIA_UI_GUI), "m_nodeChanged"));
+			m_Fixture.Step(1);
+			Assert.Same(penguin, Field(m_Game.Model, typeof(Model), "m_pActiveNode"));
+			xf.SetTranslation(saved);
+		}
+		
+		[Fact]
+		public void RadioButtonsSetTheSliderRanges()
+		{
+			List<TELRILIA_UI_RadioButton> buttons = (List<TELRILIA_UI_RadioButton>)Field(m_Xform.GetItem("ControlsRadioSet"), typeof(TELRILIA_UI_RadioButtonSet), "m_RadioButtons");
+			TELRILIA_UI_SliderBar x = Slider(m_Xform, "xSliderBar");
+			string[] names = { "Scale", "Rotate", "Pivot", "Translate" };//back to Translate at the end
+			Vector2[] ranges = { m_Control.ScaleRange, m_Control.RotateRange, m_Control.PivotRange, m_Control.TranslateRange };
+			for (int i = 0; i < names.Length; i++)
+			{
+				Click(buttons.Find(b => b.Text == names[i]).GetBounds().Center);
+				Assert.Equal(ranges[i] * 10.0f, new Vector2(x.MinValue, x.MaxValue));
+			}
+		}
+		
+		[Fact]
+		public void XSliderMovesTheSelectedNode()
+		{
+			SelectPenguin();
+			UWB_XFormInfo xf = Penguin.getXFormInfo();
+			Vector3 saved = xf.GetTranslation();
+			TELRILIA_UI_SliderBar x = Slider(m_Xform, "xSliderBar");
+			int before = x.Value;
+			Click(Away(x));
+			Assert.NotEqual(before, x.Value);
+			Assert.Equal(new Vector3(x.Value / 10.0f, saved.Y, saved.Z), xf.GetTranslation());
+			xf.SetTranslation(saved);
+		}
+		
+		[Fact]
+		public void ShowPivotSetsTheNodesPivotVisibility()
+		{
+			SelectPenguin();
+			Point box = m_Xform.GetItem("Show Pivot").GetBounds().Center;
+			Click(box);
+			Assert.True(Penguin.isPivotVisible());
+			Click(box);
+			Assert.False(Penguin.isPivotVisible());
+		}
+		
+		[Fact]
+		public void ResetRestoresTheSelectedNodesFirstXform()
+		{
+			SelectPenguin();
+			TELRILIA_UI_Button reset = (TELRILIA_UI_Button)m_Xform.GetItem("Reset Button");
+			Point at = (reset.getPosition() + new Vector2(TELRILIA_UI_Button.Width, TELRILIA_UI_Button.Height) / 2.0f).ToPoint();
+			Click(at);//to its first xform, then moved off it
+			Vector3 first = Penguin.getXFormInfo().GetTranslation();
+			Penguin.getXFormInfo().SetTranslation(first + new Vector3(5.0f, 0.0f, 0.0f));
+			Penguin.setPivotVisible(true);
+			Click(at);
+			Assert.Equal(first, Penguin.getXFormInfo().GetTranslation());
+			Assert.False(Penguin.isPivotVisible());
+			//found by name: the penguin's own start on the terrain at the origin, not the Scene's identity
+			Assert.Equal(Vector2.Zero, new Vector2(first.X, first.Z));
+			Assert.NotEqual(0.0f, first.Y);
+		}
+		
+		[Fact]
+		public void RedSliderSetsThePrimitivesColour()
+		{
+			SelectPenguin();
+			UWB_Primitive prim = Penguin.getPrimitive();
+			Color saved = prim.getFlatColor();
+			TELRILIA_UI_SliderBar red = Slider(m_Prim, "redSliderBar");
+			int before = red.Value;
+			Click(Away(red));
+			Assert.NotEqual(before, red.Value);
+			Assert.Equal(new Color(red.Value, saved.G, saved.B, saved.A), prim.getFlatColor());
+			prim.setFlatColor(saved);
+		}
+		
+		[Fact]
+		public void VisibilityBoxSetsThePrimitive()
+		{
+			SelectPenguin();
+			UWB_Primitive prim = Penguin.getPrimitive();
+			Point box = m_Prim.GetItem("Visibility").GetBounds().Center;
+			Click(box);//the box shows the primitive's state, so this hides it
+			Assert.False(prim.isVisible());
+			Click(box);
+			Assert.True(prim.isVisible());
+		}
+		
+		[Fact]
+		public void EchoBarShowsTheEchoText()
+		{
+			UWB_Utility.echoToStatusArea("penguin echo");
+			m_GUI.Update(new GameTime());
+			Assert.Equal("penguin echo", Label<EchoStatusBar>("Status").Text);
+		}
+		
+		[Fact]
+		public void MouseBarShowsTheCursorAfterAMove()
+		{
+			TELRILIA_UI_Mouse.Position = new Vector2(400, 300);
+			GameFixture.Hold(Keys.Right);
+			m_GUI.Update(new GameTime());
+			GameFixture.Hold();
+			Assert.Equal("401 300", Label<MouseStatusBar>("MousePosLabel").Text);
+		}
+		
+		[Fact]
+		public void MouseBarShowsTheLeftButtonUntilReleased()
+		{
+			TELRILIA_UI_Label lmb = Label<MouseStatusBar>("ButtonAStateLabel");
+			TELRILIA_UI_Mouse.Position = new Vector2(400, 300);
+			GameFixture.Hold(Keys.NumPad0);
+			m_GUI.Update(new GameTime());
+			Assert.Equal("Down", lmb.Text);
+			GameFixture.Hold();
+			m_GUI.Update(new GameTime());
+			Assert.Equal("", lmb.Text);
+		}
+		
+		[Fact]
+		public void PressOnAPanelStopsAtThePanel()
+		{
+			Rectangle panel = m_Prim.GetBounds();
+			UWB_Utility.echoToStatusArea("before");
+			TELRILIA_UI_Mouse.Position = new Vector2(panel.Right - 3, panel.Bottom - 3);//an empty corner
+			GameFixture.Hold(Keys.NumPad0);
+			m_GUI.Update(new GameTime());
+			GameFixture.Hold();
+			Assert.NotEqual("Down", Label<MouseStatusBar>("ButtonAStateLabel").Text);//the status bar after it
+			Assert.Equal("before", UWB_Utility.mEchoTextBox);//the 3D view after the panels
+			m_GUI.Update(new GameTime());
+		}
+		
+		//a press and a release, one GUI update each
+		void Click(Point at)
+		{
+			TELRILIA_UI_Mouse.Position = new Vector2(at.X, at.Y);
+			GameFixture.Hold(Keys.NumPad0);
+			m_GUI.Update(new GameTime());
+			GameFixture.Hold();
+			m_GUI.Update(new GameTime());
+		}
+		
+		UWB_SceneNode Penguin
+		{
+			get { return m_Game.Model.GetRootNode().getChildNode(0); }
+		}
+		
+		//the Scene has no primitive; a frame draws the sliders at their values
+		void SelectPenguin()
+		{
+			Click(m_Tree.GetChild("Penguin").Label.GetBounds().Center);
+			m_Fixture.Step(1);
+		}
+		
+		static TELRILIA_UI_SliderBar Slider(TELRILIA_UI_Container panel, string name)
+		{
+			return (TELRILIA_UI_SliderBar)panel.GetItem(name);
+		}
+		
+		//the end of the bar away from the selector, where a press steps the value
+		static Point Away(TELRILIA_UI_SliderBar bar)
+		{
+			Rectangle b = bar.GetBounds();
+			return new Point(bar.Value > (bar.MinValue + bar.MaxValue) / 2 ? b.Left + 2 : b.Right - 3, b.Center.Y);
+		}
+		
+		//both status bars are named "Status Bar" in the GUI
+		TELRILIA_UI_Label Label<T>(string name) where T : TELRILIA_UI_Container
+		{
+			List<TELRILIA_UI_Item> items = (List<TELRILIA_UI_Item>)Field(m_GUI.GetBaseContainer(), typeof(TELRILIA_UI_Container), "m_Items");
+			return (TELRILIA_UI_Label)((T)items.Find(i => i.Item is T).Item).GetItem(name);
+		}
+		
+		static object Field(object obj, Type type, string name)
+		{
+			return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
+		}
+	}
+}
