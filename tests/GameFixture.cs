@@ -17,13 +17,9 @@ namespace Tests
 	{
 		public PenguinGame Game;
 		
-		public GameFixture() : this(new string[0])
+		public GameFixture()
 		{
-		}
-		
-		protected GameFixture(string[] args)
-		{
-			Game = Program.Start(args);
+			Game = Program.Start(new string[0]);
 			Game.RunOneFrame();
 		}
 		

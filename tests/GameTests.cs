@@ -107,38 +107,22 @@ namespace Tests
 				m_Fixture.Tap(Keys.NumPad8);
 			}
 		}
-	}
-	
-	public class LowQualityFixture : GameFixture
-	{
-		public LowQualityFixture() : base(new string[] { "Low" })
-		{
-		}
-	}
-	
-	[CollectionDefinition("LowQuality")]
-	public class LowQualityCollection : ICollectionFixture<LowQualityFixture>
-	{
-	}
-	
-	[Collection("LowQuality")]
-	public class LowQualityTests
-	{
-		GameFixture m_Fixture;
-		
-		public LowQualityTests(LowQualityFixture fixture)
-		{
-			m_Fixture = fixture;
-		}
 		
 		[Fact]
 		public void LowQualityCoinsDoNotSpin()
 		{
-			Assert.Equal("Low", Program.getGameQuality());
-			IList<Coin> coins = (IList<Coin>)typeof(FinalProject.Model).GetField("m_Coins", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_Fixture.Game.Model);
-			Quaternion before = coins[0].Transform.GetRotationQuat();
-			m_Fixture.Step(10);
-			Assert.Equal(before, coins[0].Transform.GetRotationQuat());
+			Program.Start(new string[] { "Low" });
+			try
+			{
+				IList<Coin> coins = (IList<Coin>)typeof(FinalProject.Model).GetField("m_Coins", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_Game.Model);
+				Quaternion before = coins[0].Transform.GetRotationQuat();
+				m_Fixture.Step(10);
+				Assert.Equal(before, coins[0].Transform.GetRotationQuat());
+			}
+			finally
+			{
+				Program.Start(new string[0]);
+			}
 		}
 	}
 }

@@ -14,11 +14,12 @@ namespace FinalProject
 				game.Run();
 		}
 		
-		//reads the quality from the command line (e.g. Low) and creates the game
+		//reads the quality from the command line (e.g. Low) and creates the game, once
 		public static PenguinGame Start(string[] args)
 		{
 			gameQuality = args.Length > 0 ? args[0] : "High";
-			app = new PenguinGame();
+			if (app == null)
+				app = new PenguinGame();
 			return app;
 		}
 		
