@@ -27,9 +27,6 @@ namespace FinalProject
 		Model m_Model;
 		UWB_Camera m_Camera;
 		SceneTreeXformInfoPrimitiveControl m_SceneControl;
-		EchoStatusBar m_EchoBar;
-		MouseStatusBar m_MouseBar;
-		WorldPointHandler m_ViewportHandler;
 		
 		TELRILIA_Controller m_Controller = new TELRILIA_Controller(PlayerIndex.One);
 		bool m_XOldState, m_BackOldState;
@@ -59,9 +56,10 @@ namespace FinalProject
 			
 			Rectangle view = GraphicsDevice.Viewport.Bounds;
 			m_SceneControl = new SceneTreeXformInfoPrimitiveControl(new Point(view.Width - SceneTreeXformInfoPrimitiveControl.width, 0), m_Model.GetRootNode(), m_GUI, 120);
-			m_EchoBar = new EchoStatusBar(new Point(0, view.Height - EchoStatusBar.height), m_GUI);
-			m_MouseBar = new MouseStatusBar(new Point(EchoStatusBar.width, view.Height - MouseStatusBar.height), m_GUI);
-			m_ViewportHandler = new WorldPointHandler(view, m_Model.WorldBounds, m_GUI);
+			//the bars and the handler add themselves to the GUI
+			new EchoStatusBar(new Point(0, view.Height - EchoStatusBar.height), m_GUI);
+			new MouseStatusBar(new Point(EchoStatusBar.width, view.Height - MouseStatusBar.height), m_GUI);
+			new WorldPointHandler(view, m_Model.WorldBounds, m_GUI);
 		}
 		
 		public Texture2D GetTexture()
