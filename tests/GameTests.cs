@@ -77,6 +77,12 @@ namespace Tests
 			Assert.True(m_Game.Model.PanView);
 			//the penguin's own view: the camera stands at the penguin
 			Assert.True((m_Game.Camera.CameraPosition - m_Game.Model.GetPenguinPosition()).Length() < 20.0f);
+			//and looks along its heading, turned too
+			GameFixture.Hold(Keys.Left);
+			m_Fixture.Step(5);
+			GameFixture.Hold();
+			Vector3 front = m_Game.Model.GetRootNode().getChildNode(0).getXFormInfo().GetRotation().Backward;
+			Assert.True(Vector3.Dot(Vector3.Normalize(m_Game.Camera.CameraLookAt - m_Game.Camera.CameraPosition), front) > 0.9f);
 			
 			m_Fixture.Tap(Keys.NumPad9);
 			Assert.Equal(0, m_Game.CameraMode);

@@ -179,7 +179,7 @@ namespace FinalProject
 			m_Model.IsNewCameraUsed = m_CameraMode == 1;
 			m_Model.PanView = m_CameraMode == 2;
 			if (m_CameraMode == 2)
-				m_Camera = m_Model.GetCamera(0.0f, 15.0f);
+				m_Camera = m_Model.GetCamera(4.0f, 15.0f);//the eye just in front of the penguin's body (its front at 3.2), looking along its heading
 			else
 				m_Model.CenterCamera(ref m_Camera);
 			
