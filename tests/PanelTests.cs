@@ -141,6 +141,12 @@ namespace Tests
 			Assert.False(prim.isVisible());
 			Click(box);
 			Assert.True(prim.isVisible());
+			
+			//the Scene, selected at start, has no primitive: its box does nothing
+			Click(m_Tree.GetRoot().Label.GetBounds().Center);
+			Assert.Null(m_Control.GetActiveNode().getPrimitive());
+			Click(box);
+			Assert.True(prim.isVisible());
 		}
 		
 		[Fact]

@@ -140,6 +140,8 @@ namespace XNA_UI_Controls
 
         public override bool CheckedChange( OBLERO.TELRILIA_UI_Element obj )
         {
+            if( m_PrimitiveControl != null && CurrentPrimitive == null )
+                return false;//a node without a primitive
             switch( m_Type )
             {
                 case "Visibility":
@@ -176,6 +178,8 @@ namespace XNA_UI_Controls
 
         public override bool ValueChanged( OBLERO.TELRILIA_UI_Element obj )
         {
+            if( m_PrimitiveControl != null && CurrentPrimitive == null )
+                return false;//a node without a primitive
             switch( m_Type )
             {
                 case "Visibility":
