@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -14,6 +15,7 @@ namespace Tests
 	public class OBLEROTests : IDisposable
 	{
 		TELRILIA_UI_GUI m_Gui;
+		GraphicsDevice m_Device;
 		Vector2 m_OldMouse;
 		TELRILIA_UI_Button m_Button;
 		TELRILIA_UI_CheckBox m_CheckBox;
@@ -26,6 +28,7 @@ namespace Tests
 		class Recorder : TELRILIA_UI_Listener
 		{
 			public List<string> m_Heard = new List<string>();
+			public int m_Overs;//mouse-over reports, kept apart
 			public bool m_Handles;
 			
 			bool Hear(string what)
@@ -53,12 +56,19 @@ namespace Tests
 			{
 				return Hear("CheckedChange");
 			}
+			
+			public override bool MouseOver(TELRILIA_UI_Element obj)
+			{
+				m_Overs++;
+				return false;
+			}
 		}
 		
 		public OBLEROTests(GameFixture fixture)
 		{
 			m_OldMouse = TELRILIA_UI_Mouse.Position;
 			m_Gui = new TELRILIA_UI_GUI(fixture.Game);
+			m_Device = fixture.Game.GraphicsDevice;
 			TELRILIA_UI_Container container = m_Gui.GetBaseContainer();
 			m_Button = new TELRILIA_UI_Button("OK", TELRILIA_UI_Mouse.Position + new Vector2(8, 0), m_Gui);
 			m_Gui.AddItem("OK", m_Button);
@@ -112,11 +122,21 @@ namespace Tests
 			Assert.Equal(new[] { "Pressed" }, recorder.m_Heard);
 			Update();
 			Assert.Equal(new[] { "Pressed", "Released" }, recorder.m_Heard);
+			m_Gui.AddItem("Panel", new TELRILIA_UI_Container(400, 400, 50, 50, Color.Azure));//its background cleared
 			m_Gui.Draw();//the controls and the cursor
+			int resources = Resources();
+			m_Gui.Draw();
+			Assert.True(Resources() <= resources);//no new texture a frame
+		}
+		
+		//the graphics resources the device holds
+		int Resources()
+		{
+			return ((System.Collections.IList)typeof(GraphicsDevice).GetField("_resources", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(m_Device)).Count;
 		}
 		
 		[Fact]
-		public void ButtonReleasedOffItselfIsNoClick()
+		public void ButtonReleasedOffItselfOrDisabledIsNoClick()
 		{
 			Recorder recorder = new Recorder();
 			m_Button.AddListener(recorder);
@@ -125,6 +145,14 @@ namespace Tests
 			Update(Keys.NumPad0);
 			TELRILIA_UI_Mouse.Position = new Vector2(on.X, on.Y + 40);
 			Update();
+			Assert.Equal(new[] { "Pressed" }, recorder.m_Heard);
+			
+			//a disabled button neither lights up nor takes a click
+			m_Button.Disable = true;
+			TELRILIA_UI_Mouse.Position = new Vector2(on.X - 1, on.Y);
+			Update(Keys.Right);//a move onto it
+			Assert.False(m_Button.IsHighlighted);
+			Click(on);
 			Assert.Equal(new[] { "Pressed" }, recorder.m_Heard);
 		}
 		
@@ -145,6 +173,12 @@ namespace Tests
 		{
 			Recorder recorder = new Recorder();
 			m_CheckBox.AddListener(recorder);
+			TELRILIA_UI_Mouse.Position = new Vector2(300, 300);
+			Update(Keys.Right);//a move elsewhere
+			Assert.Equal(0, recorder.m_Overs);
+			TELRILIA_UI_Mouse.Position = new Vector2(104, 105);
+			Update(Keys.Right);
+			Assert.True(recorder.m_Overs > 0);
 			Click(new Point(105, 105));
 			Assert.True(m_CheckBox.IsSelected);
 			Assert.Contains("CheckedChange", recorder.m_Heard);
@@ -176,6 +210,26 @@ namespace Tests
 			Update();
 			Assert.True(m_Slider.Value > before);
 			Assert.Contains("ValueChanged", recorder.m_Heard);
+		}
+		
+		[Fact]
+		public void NarrowedRangeKeepsTheSliderValueInside()
+		{
+			m_Slider.SetMaxValue(30);//the value is 50
+			Assert.Equal(30, m_Slider.Value);
+			m_Slider.SetMaxValue(100);
+			m_Slider.SetMinValue(40);
+			Assert.Equal(40, m_Slider.Value);
+		}
+		
+		[Fact]
+		public void RightStickDownKeyIsNotAlsoTheStickButton()
+		{
+			TELRILIA_Controller controller = new TELRILIA_Controller(PlayerIndex.One);
+			GameFixture.Hold(Keys.M);
+			controller.UpdateGamePadState();
+			Assert.Equal(-1.0f, controller.ThumbSticks.Right.Y);
+			Assert.Equal(ButtonState.Released, controller.Buttons.RightStick);
 		}
 		
 		[Fact]

@@ -78,7 +78,7 @@ namespace OBLERO
                 m_GamePad.Buttons.LeftShoulder = Keyboard.GetState().IsKeyDown(Keys.Y) ? ButtonState.Pressed : ButtonState.Released;
                 m_GamePad.Buttons.LeftStick = Keyboard.GetState().IsKeyDown(Keys.N) ? ButtonState.Pressed : ButtonState.Released;
                 m_GamePad.Buttons.RightShoulder = Keyboard.GetState().IsKeyDown(Keys.U) ? ButtonState.Pressed : ButtonState.Released;
-                m_GamePad.Buttons.RightStick = Keyboard.GetState().IsKeyDown(Keys.M) ? ButtonState.Pressed : ButtonState.Released;
+                m_GamePad.Buttons.RightStick = Keyboard.GetState().IsKeyDown(Keys.OemComma) ? ButtonState.Pressed : ButtonState.Released;
                 m_GamePad.Buttons.Start = Keyboard.GetState().IsKeyDown(Keys.NumPad8) ? ButtonState.Pressed : ButtonState.Released;
                 m_GamePad.Buttons.X = Keyboard.GetState().IsKeyDown(Keys.NumPad9) ? ButtonState.Pressed : ButtonState.Released;
                 m_GamePad.Buttons.Y = Keyboard.GetState().IsKeyDown(Keys.NumPad6) ? ButtonState.Pressed : ButtonState.Released;

@@ -238,8 +238,9 @@ namespace OBLERO
         {
             if(!TELRILIA_UI_Mouse.LeftMouseButtonDown)
             {
-                m_Highlighted = (m_DisplayBounds.Contains(mousePosition));
-                ExecuteMouseOverListeners();
+                m_Highlighted = (!m_Disabled && m_DisplayBounds.Contains(mousePosition));
+                if (m_Highlighted)
+                    ExecuteMouseOverListeners();
             }
         }
 
@@ -250,7 +251,7 @@ namespace OBLERO
         {
 
             Point mousePosition = new Point((int)(TELRILIA_UI_Mouse.Position.X), (int)(TELRILIA_UI_Mouse.Position.Y));
-            bool bPressed = (m_DisplayBounds.Contains(mousePosition) && (TELRILIA_UI_Mouse.LeftMouseButtonDown));
+            bool bPressed = (!m_Disabled && m_DisplayBounds.Contains(mousePosition) && (TELRILIA_UI_Mouse.LeftMouseButtonDown));
             
             // Let the rendering code know, the button is pressed and the state was saved
             m_Pressed = bPressed;

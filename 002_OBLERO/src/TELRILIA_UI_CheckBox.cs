@@ -116,6 +116,7 @@ namespace OBLERO
             set
             {
                 m_Label.Font = value;
+                m_Bounds.Width = CHECKBOX_WIDTH + CHECKBOX_TO_LABEL_SPACING + (int)value.MeasureString(m_Label.Text).X;
                 m_Bounds.Height = getHeight();
             }
         }
@@ -128,7 +129,8 @@ namespace OBLERO
         public override void SetHighlighted(Point mousePosition)
         {	// Detect if the mouse is over the button
             m_Highlighted = m_Bounds.Contains(mousePosition);
-            ExecuteMouseOverListeners();
+            if (m_Highlighted)
+                ExecuteMouseOverListeners();
         }
 
         public override void SetSelected(Point mousePosition)			// Detect if the mouse clicked the button

@@ -12,6 +12,7 @@ namespace OBLERO
         protected List<TELRILIA_UI_Item> m_Items;
         #region Data Members
         private bool m_ClearBackground;
+        private Texture2D m_ClearTexture;   // white, tinted with the clear color
         #endregion Data Members
 
         public TELRILIA_UI_Container(int x, int y, int width, int height, Color clearColor)
@@ -123,12 +124,10 @@ namespace OBLERO
 
         public override void SetHighlighted(Point mousePosition)
         {
+            foreach (TELRILIA_UI_Item item in m_Items)
+                item.Item.SetHighlighted(mousePosition);
             if (m_Bounds.Contains(mousePosition))
-            {
-                foreach (TELRILIA_UI_Item item in m_Items)
-                    item.Item.SetHighlighted(mousePosition);
                 ExecuteMouseOverListeners();
-            }
         }
 
         public override void SetSelected(Point mousePosition)
@@ -153,11 +152,12 @@ namespace OBLERO
             {
                 if (m_ClearBackground)
                 {
-                    uint[] data = new uint[1];
-                    data[0] = m_ClearColor.PackedValue;
-                    Texture2D clearTexture = new Texture2D(graphics, 1, 1, false, SurfaceFormat.Color);
-                    clearTexture.SetData<uint>(data);
-                    spriteBatch.Draw(clearTexture, this.m_Bounds, Color.White);
+                    if (m_ClearTexture == null)
+                    {
+                        m_ClearTexture = new Texture2D(graphics, 1, 1, false, SurfaceFormat.Color);
+                        m_ClearTexture.SetData<uint>(new uint[] { Color.White.PackedValue });
+                    }
+                    spriteBatch.Draw(m_ClearTexture, this.m_Bounds, m_ClearColor);
                 }
                 foreach (TELRILIA_UI_Item  item in m_Items)
                     item.Draw(graphics, spriteBatch);

@@ -105,7 +105,9 @@ namespace OBLERO
             set
             {
                 m_SpriteFont = value;
+                m_Bounds.Width = (int)m_SpriteFont.MeasureString(m_Text).X;
                 m_Bounds.Height = m_SpriteFont.LineSpacing;
+                m_BackgroundDrawArea.Width = m_Bounds.Width + (BACKGROUND_BORDER_LENGTH * 2);
                 m_BackgroundDrawArea.Height = m_SpriteFont.LineSpacing;
             }
         }

@@ -48,7 +48,8 @@ namespace OBLERO
         public override void SetHighlighted(Point mousePosition)
         {
             base.SetHighlighted(mousePosition);
-            ExecuteMouseOverListeners();
+            if (m_Highlighted)
+                ExecuteMouseOverListeners();
         }
 
         public override void Draw(GraphicsDevice graphics, SpriteBatch spriteBatch)

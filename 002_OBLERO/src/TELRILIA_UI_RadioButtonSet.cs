@@ -40,6 +40,8 @@ namespace OBLERO
             try
             {
                 m_RadioButtons.Remove(radioButton);
+                if (m_CurrentlySelected == radioButton)
+                    m_CurrentlySelected = null;
             }
             catch (Exception exp)
             {
@@ -71,6 +73,7 @@ namespace OBLERO
         public void SetSelectedRadioButton(string label)
         {
             // find the radio button with a matching text
+            m_CurrentlySelected = null;
             foreach (TELRILIA_UI_RadioButton radioButton in m_RadioButtons)
             {
                 if (radioButton.Text.Equals(label))

@@ -21,6 +21,7 @@ namespace OBLERO
         private bool m_SelectorFreeMovement;               // Ignores bar boundaries for smoother slider movements
         private bool m_Highlighted;                     // Is the mouse over the object?
         private bool m_Disabled;
+        private bool m_DisabledByCaller;                // Disabled through the Disable property
         private Rectangle m_SelectorImageRect, m_BarImageRect;       // Image area of the object
         private Rectangle m_SelectorDrawArea, m_BarDrawArea;               // Draw area of the object
         private Color m_TintColor;                      // Color of the object image
@@ -98,7 +99,9 @@ namespace OBLERO
             if (val >= m_MinValue)
             {
                 m_MaxValue = val;
-                m_Disabled = val == m_MinValue;
+                m_Disabled = m_DisabledByCaller || val == m_MinValue;
+                if (m_Value > m_MaxValue)
+                    Value = m_MaxValue;
             }
         }
 
@@ -113,7 +116,9 @@ namespace OBLERO
             if (val <= m_MaxValue)
             {
                 m_MinValue = val;
-                m_Disabled = val == m_MaxValue;
+                m_Disabled = m_DisabledByCaller || val == m_MaxValue;
+                if (m_Value < m_MinValue)
+                    Value = m_MinValue;
             }
         }
 
@@ -179,7 +184,8 @@ namespace OBLERO
         public override void SetHighlighted(Point mousePosition)               // Highlight on mouse move
         {
             m_Highlighted = m_Bounds.Contains(mousePosition);
-            base.ExecuteMouseOverListeners();
+            if (m_Highlighted)
+                base.ExecuteMouseOverListeners();
         }
 
         public override void Update(GameTime gameTime)
@@ -275,7 +281,7 @@ namespace OBLERO
                 Vector2 mouseLoc = TELRILIA_UI_Mouse.Position;
                 int selectorDeltaX = m_SelectorFreeMovement ? m_PrevDelta : (int)(mouseLoc.X - m_SelectorDrawArea.X - m_SelectorDrawArea.Width / 2f);
                 Point mousePoint = new Point((int)TELRILIA_UI_Mouse.Position.X, (int)TELRILIA_UI_Mouse.Position.Y);
-                if (TELRILIA_UI_Mouse.LeftMouseButtonDown &&
+                if (!m_Disabled && TELRILIA_UI_Mouse.LeftMouseButtonDown &&
                     m_Bounds.Contains(mousePoint) &&
                     Math.Abs(selectorDeltaX) <= m_SelectorDrawArea.Width / 2 &&
                     m_Value > m_MinValue && m_Value < m_MaxValue)
@@ -303,6 +309,7 @@ namespace OBLERO
             get { return m_Disabled; }
             set
             {
+                m_DisabledByCaller = value;
                 if (m_MinValue == m_MaxValue)
                 {
                     m_Disabled = true;
