@@ -61,15 +61,26 @@ namespace Tests
 		}
 		
 		[Fact]
+		public void ControlBuiltInAContainerFollowsTheTreeSelection()
+		{
+			Vector3 saved = Penguin.getXFormInfo().GetTranslation();
+			TELRILIA_UI_Container container = new TELRILIA_UI_Container(0, 0, 300, 600, Color.White);
+			SceneTreeXformInfoPrimitiveControl control = new SceneTreeXformInfoPrimitiveControl(Point.Zero, m_Game.Model.GetRootNode(), container, 120);
+			TELRILIA_UI_TreeView tree = (TELRILIA_UI_TreeView)((TELRILIA_UI_Container)control.GetItem("SceneTreeControl")).GetItem("ObjectsTreeView");
+			tree.SetSelectedNode("Penguin");
+			Assert.Same(Penguin, control.GetActiveNode());
+			Penguin.getXFormInfo().SetTranslation(saved);
+		}
+		
+		[Fact]
 		public void RadioButtonsSetTheSliderRanges()
 		{
-			List<TELRILIA_UI_RadioButton> buttons = (List<TELRILIA_UI_RadioButton>)Field(m_Xform.GetItem("ControlsRadioSet"), typeof(TELRILIA_UI_RadioButtonSet), "m_RadioButtons");
 			TELRILIA_UI_SliderBar x = Slider(m_Xform, "xSliderBar");
 			string[] names = { "Scale", "Rotate", "Pivot", "Translate" };//back to Translate at the end
 			Vector2[] ranges = { m_Control.ScaleRange, m_Control.RotateRange, m_Control.PivotRange, m_Control.TranslateRange };
 			for (int i = 0; i < names.Length; i++)
 			{
-				Click(buttons.Find(b => b.Text == names[i]).GetBounds().Center);
+				Click(Radio(names[i]));
 				Assert.Equal(ranges[i] * 10.0f, new Vector2(x.MinValue, x.MaxValue));
 			}
 		}
@@ -112,6 +123,17 @@ namespace Tests
 			Click(at);
 			Assert.Equal(first, Penguin.getXFormInfo().GetTranslation());
 			Assert.False(Penguin.isPivotVisible());
+			
+			//rotated, then reset: the sliders back at zero, and no stale turn on the next move
+			Quaternion firstRotation = Penguin.getXFormInfo().GetRotationQuat();
+			TELRILIA_UI_SliderBar x = Slider(m_Xform, "xSliderBar");
+			Click(Radio("Rotate"));
+			x.SetValue(300);
+			Click(at);
+			Assert.Equal(0, x.Value);
+			x.SetValue(0);
+			Assert.True(Quaternion.Dot(firstRotation, Penguin.getXFormInfo().GetRotationQuat()) > 0.999f);
+			Click(Radio("Translate"));
 			//found by name: the penguin's own start on the terrain at the origin, not the Scene's identity
 			Assert.Equal(Vector2.Zero, new Vector2(first.X, first.Z));
 			Assert.NotEqual(0.0f, first.Y);
@@ -202,6 +224,12 @@ namespace Tests
 			m_GUI.Update(new GameTime());
 			GameFixture.Hold();
 			m_GUI.Update(new GameTime());
+		}
+		
+		Point Radio(string name)
+		{
+			List<TELRILIA_UI_RadioButton> buttons = (List<TELRILIA_UI_RadioButton>)Field(m_Xform.GetItem("ControlsRadioSet"), typeof(TELRILIA_UI_RadioButtonSet), "m_RadioButtons");
+			return buttons.Find(b => b.Text == name).GetBounds().Center;
 		}
 		
 		UWB_SceneNode Penguin

@@ -227,7 +227,7 @@ namespace XNA_UI_Controls
                         case "Wireframe":
                             cb.IsSelected=(CurrentPrimitive.getFillMode()==eFillMode.WIREFRAME);
                             break;
-                        case "Show Pivot":
+                        case "Show Rotate Axis":
                             cb.IsSelected=CurrentNode.isPivotVisible();
                             break;
                         default:

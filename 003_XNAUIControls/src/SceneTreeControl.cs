@@ -147,7 +147,7 @@ namespace XNA_UI_Controls
             //tell active control to update after selection change
             if( m_XformInfoControl != null ) m_XformInfoControl.UpdateControlValues();
             if( m_PrimitiveControl != null ) m_PrimitiveControl.NodeChangeUpdate();
-            m_GUI.NodeChangeUpdate();
+            if( m_GUI != null ) m_GUI.NodeChangeUpdate();
         }
     }//end SceneTreeControl
 }//end namespace

@@ -232,6 +232,7 @@ namespace XNA_UI_Controls {
         /// </summary>
         internal void ResetCurrentXform() {
             UWB_XNALib.UWB_SceneNode node = CurrentNode;
+            m_CurrentRotation = Vector3.Zero;   // The initial rotation is the sliders' zero.
             if (node != null) {
                 int i = 0;
                 bool found = false;
@@ -325,7 +326,7 @@ namespace XNA_UI_Controls {
                             CurrentXFormInfo.SetTranslation(value);
                             break;
                         case "Rotate":
-                            Vector3 degreesToRotate = m_CurrentRotation - value;
+                            Vector3 degreesToRotate = value - m_CurrentRotation;
                             CurrentXFormInfo.UpdateRotationXByDegree(degreesToRotate.X);
                             CurrentXFormInfo.UpdateRotationYByDegree(degreesToRotate.Y);
                             CurrentXFormInfo.UpdateRotationZByDegree(degreesToRotate.Z);
