@@ -232,7 +232,7 @@ namespace FinalProject
 			
 			float hypotenuse = cosStuff*theta;
 			
-			Vector3 reflectedVector = 2.0f*hypotenuse*n - i;
+			Vector3 reflectedVector = 2.0f*hypotenuse*n - vectorToReflect;
 			
 			return reflectedVector;
 		} 
@@ -886,9 +886,9 @@ namespace FinalProject
 			pPenguin.Move(velocity);
 			if(Math.Abs(panViewAmount) > 0.000000001) {
 				if(panViewAmount > 0.0f)
-					panViewAmount -= .01f;
+					panViewAmount = Math.Max(panViewAmount - .01f, 0.0f);
 				else
-					panViewAmount += .01f;
+					panViewAmount = Math.Min(panViewAmount + .01f, 0.0f);
 			}
 		}
 		
@@ -904,9 +904,9 @@ namespace FinalProject
 			pPenguin.Move(vel);
 			if(Math.Abs(panViewAmount) > 0.000000001) {
 				if(panViewAmount > 0.0f)
-					panViewAmount -= .01f;
+					panViewAmount = Math.Max(panViewAmount - .01f, 0.0f);
 				else
-					panViewAmount += .01f;
+					panViewAmount = Math.Min(panViewAmount + .01f, 0.0f);
 			}
 		}
 		
