@@ -36,6 +36,8 @@ namespace Tests
 			m_Fixture.Step(10);
 			GameFixture.Hold();
 			Assert.True((m_Game.Model.GetPenguinPosition() - start).Length() > 20.0f);
+			for (int i = 0; i < 120 && m_Game.Model.isPenguinJumping(); i++)
+				m_Fixture.Step(1);//knocked up by a tiger on the way: down first
 			
 			float ground = m_Game.Model.GetPenguinPosition().Y;
 			m_Fixture.Tap(Keys.NumPad0);
