@@ -123,6 +123,9 @@ namespace Tests
 			Click(at);
 			Assert.Equal(first, Penguin.getXFormInfo().GetTranslation());
 			Assert.False(Penguin.isPivotVisible());
+			//found by name: the penguin's own start on the terrain at the origin, not the Scene's identity
+			Assert.Equal(Vector2.Zero, new Vector2(first.X, first.Z));
+			Assert.NotEqual(0.0f, first.Y);
 			
 			//rotated, then reset: the sliders back at zero, and no stale turn on the next move
 			Quaternion firstRotation = Penguin.getXFormInfo().GetRotationQuat();
@@ -134,9 +137,6 @@ namespace Tests
 			x.SetValue(0);
 			Assert.True(Quaternion.Dot(firstRotation, Penguin.getXFormInfo().GetRotationQuat()) > 0.999f);
 			Click(Radio("Translate"));
-			//found by name: the penguin's own start on the terrain at the origin, not the Scene's identity
-			Assert.Equal(Vector2.Zero, new Vector2(first.X, first.Z));
-			Assert.NotEqual(0.0f, first.Y);
 		}
 		
 		[Fact]
