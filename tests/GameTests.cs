@@ -102,11 +102,11 @@ namespace Tests
 			Rectangle world = m_Game.Model.WorldBounds;
 			try
 			{
-				TELRILIA_UI_Mouse.Position = Vector2.Zero;
+				UWB_UI_Mouse.Position = Vector2.Zero;
 				m_Fixture.Tap(Keys.NumPad0);
 				Assert.Equal("World: " + world.Left + ", " + world.Top, UWB_Utility.mEchoTextBox);
 				
-				TELRILIA_UI_Mouse.Position = new Vector2(view.Width / 2, view.Height / 2);
+				UWB_UI_Mouse.Position = new Vector2(view.Width / 2, view.Height / 2);
 				m_Fixture.Tap(Keys.NumPad0);
 				Assert.Equal("World: " + world.Center.X + ", " + world.Center.Y, UWB_Utility.mEchoTextBox);
 			}

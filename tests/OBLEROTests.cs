@@ -14,18 +14,18 @@ namespace Tests
 	[Collection("Game")]
 	public class OBLEROTests : IDisposable
 	{
-		TELRILIA_UI_GUI m_Gui;
+		UWB_UI_GUI m_Gui;
 		GraphicsDevice m_Device;
 		Vector2 m_OldMouse;
-		TELRILIA_UI_Button m_Button;
-		TELRILIA_UI_CheckBox m_CheckBox;
-		TELRILIA_UI_RadioButtonSet m_RadioSet;
-		TELRILIA_UI_RadioButton m_RadioA, m_RadioB;
-		TELRILIA_UI_SliderBar m_Slider;
-		TELRILIA_UI_TreeView m_Tree;
+		UWB_UI_Button m_Button;
+		UWB_UI_CheckBox m_CheckBox;
+		UWB_UI_RadioButtonSet m_RadioSet;
+		UWB_UI_RadioButton m_RadioA, m_RadioB;
+		UWB_UI_SliderBar m_Slider;
+		UWB_UI_TreeView m_Tree;
 		
 		//remembers the events a control reports, handling them when asked to
-		class Recorder : TELRILIA_UI_Listener
+		class Recorder : UWB_UI_Listener
 		{
 			public List<string> m_Heard = new List<string>();
 			public int m_Overs;//mouse-over reports, kept apart
@@ -37,27 +37,27 @@ namespace Tests
 				return m_Handles;
 			}
 			
-			public override bool MousePressed(TELRILIA_UI_Element obj)
+			public override bool MousePressed(UWB_UI_Element obj)
 			{
 				return Hear("Pressed");
 			}
 			
-			public override bool MouseReleased(TELRILIA_UI_Element obj)
+			public override bool MouseReleased(UWB_UI_Element obj)
 			{
 				return Hear("Released");
 			}
 			
-			public override bool ValueChanged(TELRILIA_UI_Element obj)
+			public override bool ValueChanged(UWB_UI_Element obj)
 			{
 				return Hear("ValueChanged");
 			}
 			
-			public override bool CheckedChange(TELRILIA_UI_Element obj)
+			public override bool CheckedChange(UWB_UI_Element obj)
 			{
 				return Hear("CheckedChange");
 			}
 			
-			public override bool MouseOver(TELRILIA_UI_Element obj)
+			public override bool MouseOver(UWB_UI_Element obj)
 			{
 				m_Overs++;
 				return false;
@@ -66,24 +66,24 @@ namespace Tests
 		
 		public OBLEROTests(GameFixture fixture)
 		{
-			m_OldMouse = TELRILIA_UI_Mouse.Position;
-			m_Gui = new TELRILIA_UI_GUI(fixture.Game);
+			m_OldMouse = UWB_UI_Mouse.Position;
+			m_Gui = new UWB_UI_GUI(fixture.Game);
 			m_Device = fixture.Game.GraphicsDevice;
-			TELRILIA_UI_Container container = m_Gui.GetBaseContainer();
-			m_Button = new TELRILIA_UI_Button("OK", TELRILIA_UI_Mouse.Position + new Vector2(8, 0), m_Gui);
+			UWB_UI_Container container = m_Gui.GetBaseContainer();
+			m_Button = new UWB_UI_Button("OK", UWB_UI_Mouse.Position + new Vector2(8, 0), m_Gui);
 			m_Gui.AddItem("OK", m_Button);
-			m_CheckBox = new TELRILIA_UI_CheckBox("Box", new Vector2(100, 100), container, TELRILIA_UI_GUI.SmallFont);
+			m_CheckBox = new UWB_UI_CheckBox("Box", new Vector2(100, 100), container, UWB_UI_GUI.SmallFont);
 			m_Gui.AddItem("Box", m_CheckBox);
-			m_RadioSet = new TELRILIA_UI_RadioButtonSet();
-			m_RadioA = new TELRILIA_UI_RadioButton("A", new Vector2(100, 200), container, TELRILIA_UI_GUI.SmallFont);
-			m_RadioB = new TELRILIA_UI_RadioButton("B", new Vector2(100, 220), container, TELRILIA_UI_GUI.SmallFont);
+			m_RadioSet = new UWB_UI_RadioButtonSet();
+			m_RadioA = new UWB_UI_RadioButton("A", new Vector2(100, 200), container, UWB_UI_GUI.SmallFont);
+			m_RadioB = new UWB_UI_RadioButton("B", new Vector2(100, 220), container, UWB_UI_GUI.SmallFont);
 			m_RadioSet.AddRadioButton(m_RadioA);
 			m_RadioSet.AddRadioButton(m_RadioB);
 			m_RadioSet.SetSelectedRadioButton("A");
 			m_Gui.AddItem("Radio", m_RadioSet);
-			m_Slider = new TELRILIA_UI_SliderBar(new Vector2(100, 300), 88, container);
+			m_Slider = new UWB_UI_SliderBar(new Vector2(100, 300), 88, container);
 			m_Gui.AddItem("Slider", m_Slider);
-			m_Tree = new TELRILIA_UI_TreeView("Root", null, container, TELRILIA_UI_GUI.SmallFont);
+			m_Tree = new UWB_UI_TreeView("Root", null, container, UWB_UI_GUI.SmallFont);
 			m_Tree.Position = new Vector2(300, 100);
 			m_Tree.AddChild("Child", 1);
 			m_Tree.AddChild("Child", "Leaf", 2);
@@ -94,7 +94,7 @@ namespace Tests
 		public void Dispose()
 		{
 			GameFixture.Hold();
-			TELRILIA_UI_Mouse.Position = m_OldMouse;
+			UWB_UI_Mouse.Position = m_OldMouse;
 		}
 		
 		void Update(params Keys[] keys)
@@ -106,7 +106,7 @@ namespace Tests
 		//A pressed and released at the point
 		void Click(Point at)
 		{
-			TELRILIA_UI_Mouse.Position = new Vector2(at.X, at.Y);
+			UWB_UI_Mouse.Position = new Vector2(at.X, at.Y);
 			Update(Keys.NumPad0);
 			Update();
 		}
@@ -122,7 +122,7 @@ namespace Tests
 			Assert.Equal(new[] { "Pressed" }, recorder.m_Heard);
 			Update();
 			Assert.Equal(new[] { "Pressed", "Released" }, recorder.m_Heard);
-			m_Gui.AddItem("Panel", new TELRILIA_UI_Container(400, 400, 50, 50, Color.Azure));//its background cleared
+			m_Gui.AddItem("Panel", new UWB_UI_Container(400, 400, 50, 50, Color.Azure));//its background cleared
 			m_Gui.Draw();//the controls and the cursor
 			int resources = Resources();
 			m_Gui.Draw();
@@ -141,15 +141,15 @@ namespace Tests
 			Recorder recorder = new Recorder();
 			m_Button.AddListener(recorder);
 			Point on = m_Button.getPosition().ToPoint() + new Point(5, 5);
-			TELRILIA_UI_Mouse.Position = on.ToVector2();
+			UWB_UI_Mouse.Position = on.ToVector2();
 			Update(Keys.NumPad0);
-			TELRILIA_UI_Mouse.Position = new Vector2(on.X, on.Y + 40);
+			UWB_UI_Mouse.Position = new Vector2(on.X, on.Y + 40);
 			Update();
 			Assert.Equal(new[] { "Pressed" }, recorder.m_Heard);
 			
 			//a disabled button neither lights up nor takes a click
 			m_Button.Disable = true;
-			TELRILIA_UI_Mouse.Position = new Vector2(on.X - 1, on.Y);
+			UWB_UI_Mouse.Position = new Vector2(on.X - 1, on.Y);
 			Update(Keys.Right);//a move onto it
 			Assert.False(m_Button.IsHighlighted);
 			Click(on);
@@ -173,10 +173,10 @@ namespace Tests
 		{
 			Recorder recorder = new Recorder();
 			m_CheckBox.AddListener(recorder);
-			TELRILIA_UI_Mouse.Position = new Vector2(300, 300);
+			UWB_UI_Mouse.Position = new Vector2(300, 300);
 			Update(Keys.Right);//a move elsewhere
 			Assert.Equal(0, recorder.m_Overs);
-			TELRILIA_UI_Mouse.Position = new Vector2(104, 105);
+			UWB_UI_Mouse.Position = new Vector2(104, 105);
 			Update(Keys.Right);
 			Assert.True(recorder.m_Overs > 0);
 			Click(new Point(105, 105));
@@ -204,7 +204,7 @@ namespace Tests
 			Recorder recorder = new Recorder();
 			m_Slider.AddListener(recorder);
 			int before = m_Slider.Value;
-			TELRILIA_UI_Mouse.Position = new Vector2(170, 305);
+			UWB_UI_Mouse.Position = new Vector2(170, 305);
 			Update(Keys.NumPad0);
 			Update(Keys.NumPad0);
 			Update();
@@ -225,7 +225,7 @@ namespace Tests
 		[Fact]
 		public void RightStickDownKeyIsNotAlsoTheStickButton()
 		{
-			TELRILIA_Controller controller = new TELRILIA_Controller(PlayerIndex.One);
+			UWB_Controller controller = new UWB_Controller(PlayerIndex.One);
 			GameFixture.Hold(Keys.M);
 			controller.UpdateGamePadState();
 			Assert.Equal(-1.0f, controller.ThumbSticks.Right.Y);
@@ -237,7 +237,7 @@ namespace Tests
 		{
 			Recorder recorder = new Recorder();
 			m_Tree.AddListener(recorder);
-			TELRILIA_UI_TreeViewNode root = m_Tree.GetRoot(), child = m_Tree.GetChild("Child"), leaf = m_Tree.GetChild("Leaf");
+			UWB_UI_TreeViewNode root = m_Tree.GetRoot(), child = m_Tree.GetChild("Child"), leaf = m_Tree.GetChild("Leaf");
 			Point leafLabel = leaf.Label.GetBounds().Center;
 			Click(child.Label.GetBounds().Center);
 			Assert.Same(child, m_Tree.GetCurrentSelectedNode());

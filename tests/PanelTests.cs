@@ -21,8 +21,8 @@ namespace Tests
 		PenguinGame m_Game;
 		XNA_UI_GUI m_GUI;
 		SceneTreeXformInfoPrimitiveControl m_Control;
-		TELRILIA_UI_Container m_Xform, m_Prim;
-		TELRILIA_UI_TreeView m_Tree;
+		UWB_UI_Container m_Xform, m_Prim;
+		UWB_UI_TreeView m_Tree;
 		
 		public PanelTests(GameFixture fixture)
 		{
@@ -33,9 +33,9 @@ namespace Tests
 			m_GUI.IsVisible = true;
 			m_Fixture.Step(1);
 			m_Control = (SceneTreeXformInfoPrimitiveControl)m_GUI.GetItem("SceneTreeXformPrimitive Control");
-			m_Xform = (TELRILIA_UI_Container)m_Control.GetItem("XformInfoControl");
-			m_Prim = (TELRILIA_UI_Container)m_Control.GetItem("Primitive Control");
-			m_Tree = (TELRILIA_UI_TreeView)((TELRILIA_UI_Container)m_Control.GetItem("SceneTreeControl")).GetItem("ObjectsTreeView");
+			m_Xform = (UWB_UI_Container)m_Control.GetItem("XformInfoControl");
+			m_Prim = (UWB_UI_Container)m_Control.GetItem("Primitive Control");
+			m_Tree = (UWB_UI_TreeView)((UWB_UI_Container)m_Control.GetItem("SceneTreeControl")).GetItem("ObjectsTreeView");
 		}
 		
 		[Fact]
@@ -54,7 +54,7 @@ namespace Tests
 			Click(m_Tree.GetChild("Penguin").Label.GetBounds().Center);
 			Assert.Same(penguin, m_Control.GetActiveNode());
 			Assert.Equal(new int[] { 15, 25, -35 }, new int[] { Slider(m_Xform, "xSliderBar").Value, Slider(m_Xform, "ySliderBar").Value, Slider(m_Xform, "zSliderBar").Value });
-			Assert.True((bool)Field(m_GUI, typeof(TELRILIA_UI_GUI), "m_nodeChanged"));
+			Assert.True((bool)Field(m_GUI, typeof(UWB_UI_GUI), "m_nodeChanged"));
 			m_Fixture.Step(1);
 			Assert.Same(penguin, Field(m_Game.Model, typeof(Model), "m_pActiveNode"));
 			xf.SetTranslation(saved);
@@ -64,9 +64,9 @@ namespace Tests
 		public void ControlBuiltInAContainerFollowsTheTreeSelection()
 		{
 			Vector3 saved = Penguin.getXFormInfo().GetTranslation();
-			TELRILIA_UI_Container container = new TELRILIA_UI_Container(0, 0, 300, 600, Color.White);
+			UWB_UI_Container container = new UWB_UI_Container(0, 0, 300, 600, Color.White);
 			SceneTreeXformInfoPrimitiveControl control = new SceneTreeXformInfoPrimitiveControl(Point.Zero, m_Game.Model.GetRootNode(), container, 120);
-			TELRILIA_UI_TreeView tree = (TELRILIA_UI_TreeView)((TELRILIA_UI_Container)control.GetItem("SceneTreeControl")).GetItem("ObjectsTreeView");
+			UWB_UI_TreeView tree = (UWB_UI_TreeView)((UWB_UI_Container)control.GetItem("SceneTreeControl")).GetItem("ObjectsTreeView");
 			tree.SetSelectedNode("Penguin");
 			Assert.Same(Penguin, control.GetActiveNode());
 			Penguin.getXFormInfo().SetTranslation(saved);
@@ -75,7 +75,7 @@ namespace Tests
 		[Fact]
 		public void RadioButtonsSetTheSliderRanges()
 		{
-			TELRILIA_UI_SliderBar x = Slider(m_Xform, "xSliderBar");
+			UWB_UI_SliderBar x = Slider(m_Xform, "xSliderBar");
 			string[] names = { "Scale", "Rotate", "Pivot", "Translate" };//back to Translate at the end
 			Vector2[] ranges = { m_Control.ScaleRange, m_Control.RotateRange, m_Control.PivotRange, m_Control.TranslateRange };
 			for (int i = 0; i < names.Length; i++)
@@ -91,7 +91,7 @@ namespace Tests
 			SelectPenguin();
 			UWB_XFormInfo xf = Penguin.getXFormInfo();
 			Vector3 saved = xf.GetTranslation();
-			TELRILIA_UI_SliderBar x = Slider(m_Xform, "xSliderBar");
+			UWB_UI_SliderBar x = Slider(m_Xform, "xSliderBar");
 			int before = x.Value;
 			Click(Away(x));
 			Assert.NotEqual(before, x.Value);
@@ -114,8 +114,8 @@ namespace Tests
 		public void ResetRestoresTheSelectedNodesFirstXform()
 		{
 			SelectPenguin();
-			TELRILIA_UI_Button reset = (TELRILIA_UI_Button)m_Xform.GetItem("Reset Button");
-			Point at = (reset.getPosition() + new Vector2(TELRILIA_UI_Button.Width, TELRILIA_UI_Button.Height) / 2.0f).ToPoint();
+			UWB_UI_Button reset = (UWB_UI_Button)m_Xform.GetItem("Reset Button");
+			Point at = (reset.getPosition() + new Vector2(UWB_UI_Button.Width, UWB_UI_Button.Height) / 2.0f).ToPoint();
 			Click(at);//to its first xform, then moved off it
 			Vector3 first = Penguin.getXFormInfo().GetTranslation();
 			Penguin.getXFormInfo().SetTranslation(first + new Vector3(5.0f, 0.0f, 0.0f));
@@ -129,7 +129,7 @@ namespace Tests
 			
 			//rotated, then reset: the sliders back at zero, and no stale turn on the next move
 			Quaternion firstRotation = Penguin.getXFormInfo().GetRotationQuat();
-			TELRILIA_UI_SliderBar x = Slider(m_Xform, "xSliderBar");
+			UWB_UI_SliderBar x = Slider(m_Xform, "xSliderBar");
 			Click(Radio("Rotate"));
 			x.SetValue(300);
 			Click(at);
@@ -145,7 +145,7 @@ namespace Tests
 			SelectPenguin();
 			UWB_Primitive prim = Penguin.getPrimitive();
 			Color saved = prim.getFlatColor();
-			TELRILIA_UI_SliderBar red = Slider(m_Prim, "redSliderBar");
+			UWB_UI_SliderBar red = Slider(m_Prim, "redSliderBar");
 			int before = red.Value;
 			Click(Away(red));
 			Assert.NotEqual(before, red.Value);
@@ -182,7 +182,7 @@ namespace Tests
 		[Fact]
 		public void MouseBarShowsTheCursorAfterAMove()
 		{
-			TELRILIA_UI_Mouse.Position = new Vector2(400, 300);
+			UWB_UI_Mouse.Position = new Vector2(400, 300);
 			GameFixture.Hold(Keys.Right);
 			m_GUI.Update(new GameTime());
 			GameFixture.Hold();
@@ -192,8 +192,8 @@ namespace Tests
 		[Fact]
 		public void MouseBarShowsTheLeftButtonUntilReleased()
 		{
-			TELRILIA_UI_Label lmb = Label<MouseStatusBar>("ButtonAStateLabel");
-			TELRILIA_UI_Mouse.Position = new Vector2(400, 300);
+			UWB_UI_Label lmb = Label<MouseStatusBar>("ButtonAStateLabel");
+			UWB_UI_Mouse.Position = new Vector2(400, 300);
 			GameFixture.Hold(Keys.NumPad0);
 			m_GUI.Update(new GameTime());
 			Assert.Equal("Down", lmb.Text);
@@ -207,7 +207,7 @@ namespace Tests
 		{
 			Rectangle panel = m_Prim.GetBounds();
 			UWB_Utility.echoToStatusArea("before");
-			TELRILIA_UI_Mouse.Position = new Vector2(panel.Right - 3, panel.Bottom - 3);//an empty corner
+			UWB_UI_Mouse.Position = new Vector2(panel.Right - 3, panel.Bottom - 3);//an empty corner
 			GameFixture.Hold(Keys.NumPad0);
 			m_GUI.Update(new GameTime());
 			GameFixture.Hold();
@@ -219,7 +219,7 @@ namespace Tests
 		//a press and a release, one GUI update each
 		void Click(Point at)
 		{
-			TELRILIA_UI_Mouse.Position = new Vector2(at.X, at.Y);
+			UWB_UI_Mouse.Position = new Vector2(at.X, at.Y);
 			GameFixture.Hold(Keys.NumPad0);
 			m_GUI.Update(new GameTime());
 			GameFixture.Hold();
@@ -228,7 +228,7 @@ namespace Tests
 		
 		Point Radio(string name)
 		{
-			List<TELRILIA_UI_RadioButton> buttons = (List<TELRILIA_UI_RadioButton>)Field(m_Xform.GetItem("ControlsRadioSet"), typeof(TELRILIA_UI_RadioButtonSet), "m_RadioButtons");
+			List<UWB_UI_RadioButton> buttons = (List<UWB_UI_RadioButton>)Field(m_Xform.GetItem("ControlsRadioSet"), typeof(UWB_UI_RadioButtonSet), "m_RadioButtons");
 			return buttons.Find(b => b.Text == name).GetBounds().Center;
 		}
 		
@@ -244,23 +244,23 @@ namespace Tests
 			m_Fixture.Step(1);
 		}
 		
-		static TELRILIA_UI_SliderBar Slider(TELRILIA_UI_Container panel, string name)
+		static UWB_UI_SliderBar Slider(UWB_UI_Container panel, string name)
 		{
-			return (TELRILIA_UI_SliderBar)panel.GetItem(name);
+			return (UWB_UI_SliderBar)panel.GetItem(name);
 		}
 		
 		//the end of the bar away from the selector, where a press steps the value
-		static Point Away(TELRILIA_UI_SliderBar bar)
+		static Point Away(UWB_UI_SliderBar bar)
 		{
 			Rectangle b = bar.GetBounds();
 			return new Point(bar.Value > (bar.MinValue + bar.MaxValue) / 2 ? b.Left + 2 : b.Right - 3, b.Center.Y);
 		}
 		
 		//both status bars are named "Status Bar" in the GUI
-		TELRILIA_UI_Label Label<T>(string name) where T : TELRILIA_UI_Container
+		UWB_UI_Label Label<T>(string name) where T : UWB_UI_Container
 		{
-			List<TELRILIA_UI_Item> items = (List<TELRILIA_UI_Item>)Field(m_GUI.GetBaseContainer(), typeof(TELRILIA_UI_Container), "m_Items");
-			return (TELRILIA_UI_Label)((T)items.Find(i => i.Item is T).Item).GetItem(name);
+			List<UWB_UI_Item> items = (List<UWB_UI_Item>)Field(m_GUI.GetBaseContainer(), typeof(UWB_UI_Container), "m_Items");
+			return (UWB_UI_Label)((T)items.Find(i => i.Item is T).Item).GetItem(name);
 		}
 		
 		static object Field(object obj, Type type, string name)

@@ -28,7 +28,7 @@ namespace FinalProject
 		UWB_Camera m_Camera;
 		SceneTreeXformInfoPrimitiveControl m_SceneControl;
 		
-		TELRILIA_Controller m_Controller = new TELRILIA_Controller(PlayerIndex.One);
+		UWB_Controller m_Controller = new UWB_Controller(PlayerIndex.One);
 		bool m_XOldState, m_BackOldState;
 		int m_CameraMode;//0: chase, 1: chase with the new camera, 2: penguin's eye
 		float m_SecondCounter;
@@ -206,7 +206,7 @@ namespace FinalProject
 			if (m_RoundOver)
 				hud = "Time's up! You won " + m_Model.Coins + " coins. Back (NumPad7) starts a new round.";
 			m_SpriteBatch.Begin();
-			m_SpriteBatch.DrawString(TELRILIA_UI_GUI.LargeFont, hud, new Vector2(10, 10), Color.Black);
+			m_SpriteBatch.DrawString(UWB_UI_GUI.LargeFont, hud, new Vector2(10, 10), Color.Black);
 			m_SpriteBatch.End();
 			
 			m_GUI.Draw();

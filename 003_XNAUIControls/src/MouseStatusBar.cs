@@ -6,38 +6,38 @@ using UWB_XNALib;
 
 namespace XNA_UI_Controls
 {
-    public class MouseStatusBar : TELRILIA_UI_Container
+    public class MouseStatusBar : UWB_UI_Container
     {
         public const int margin = 5;
         public const int height = 23;
         public const int width = 250;
 
-        public MouseStatusBar( Point upperRight, TELRILIA_UI_GUI gui )
+        public MouseStatusBar( Point upperRight, UWB_UI_GUI gui )
             :this( upperRight, gui.GetBaseContainer() )
         {   
         }
 
-        public MouseStatusBar( Point upperRight, TELRILIA_UI_Container container )
+        public MouseStatusBar( Point upperRight, UWB_UI_Container container )
             :base( upperRight.X, upperRight.Y, width, height, new Color( new Vector4( Color.Azure.ToVector3(), 0.8f ) ) )
         {
-            AddItem( new TELRILIA_UI_Item( "Status", new TELRILIA_UI_Label( "Status:", new Vector2( margin, margin ), this,
-                                        TELRILIA_UI_GUI.SmallFont ) ) );
-            AddItem( new TELRILIA_UI_Item( "MouseLabel", new TELRILIA_UI_Label( "Mouse:", new Vector2( margin + 40, margin ),
-                                        this, TELRILIA_UI_GUI.SmallFont ) ) );
-            TELRILIA_UI_Label mousePos = new TELRILIA_UI_Label( TELRILIA_UI_Mouse.Position.X.ToString( "0" ) + ' ' +
-                TELRILIA_UI_Mouse.Position.Y.ToString( "0" ),  new Vector2( margin + 80, margin ), this, TELRILIA_UI_GUI.SmallFont );
+            AddItem( new UWB_UI_Item( "Status", new UWB_UI_Label( "Status:", new Vector2( margin, margin ), this,
+                                        UWB_UI_GUI.SmallFont ) ) );
+            AddItem( new UWB_UI_Item( "MouseLabel", new UWB_UI_Label( "Mouse:", new Vector2( margin + 40, margin ),
+                                        this, UWB_UI_GUI.SmallFont ) ) );
+            UWB_UI_Label mousePos = new UWB_UI_Label( UWB_UI_Mouse.Position.X.ToString( "0" ) + ' ' +
+                UWB_UI_Mouse.Position.Y.ToString( "0" ),  new Vector2( margin + 80, margin ), this, UWB_UI_GUI.SmallFont );
                 AddItem( "MousePosLabel", mousePos );
 
-            AddItem( "LMBLabel", new TELRILIA_UI_Label( "LMB:",new Vector2( margin + 150, margin ), this,
-                                        TELRILIA_UI_GUI.SmallFont ) );
-            TELRILIA_UI_Label mouseButtonState = new TELRILIA_UI_Label( "", new Vector2( margin + 180, margin ), this,
-                                        TELRILIA_UI_GUI.SmallFont );
-            AddItem( new TELRILIA_UI_Item( "ButtonAStateLabel", mouseButtonState ) );
+            AddItem( "LMBLabel", new UWB_UI_Label( "LMB:",new Vector2( margin + 150, margin ), this,
+                                        UWB_UI_GUI.SmallFont ) );
+            UWB_UI_Label mouseButtonState = new UWB_UI_Label( "", new Vector2( margin + 180, margin ), this,
+                                        UWB_UI_GUI.SmallFont );
+            AddItem( new UWB_UI_Item( "ButtonAStateLabel", mouseButtonState ) );
 
             AddListener( new MousePosLabelListener( mousePos ) );
             AddListener( new MouseButtonLabelListener( mouseButtonState ) );
 
-            container.AddItem( new TELRILIA_UI_Item( "Status Bar", this ) );
+            container.AddItem( new UWB_UI_Item( "Status Bar", this ) );
         }
     }//end MouseStatusBar
 }//end namespace

@@ -14,31 +14,31 @@ namespace XNA_UI_Controls
      * I.E. only do things that happen when you are actually interacting with the control
      * not background
      * */
-    public class UI_ElementListener : TELRILIA_UI_Listener
+    public class UI_ElementListener : UWB_UI_Listener
     {
-        public override bool MousePressed( OBLERO.TELRILIA_UI_Element obj )
+        public override bool MousePressed( OBLERO.UWB_UI_Element obj )
         {
             return InBounds( obj );
         }
 
-        public override bool MouseMoved( OBLERO.TELRILIA_UI_Element obj )
+        public override bool MouseMoved( OBLERO.UWB_UI_Element obj )
         {
             return InBounds( obj );
         }
 
-        public override bool MouseReleased( OBLERO.TELRILIA_UI_Element obj )
+        public override bool MouseReleased( OBLERO.UWB_UI_Element obj )
         {
             return InBounds( obj );
         }
 
-        public override bool MouseDragged( OBLERO.TELRILIA_UI_Element obj )
+        public override bool MouseDragged( OBLERO.UWB_UI_Element obj )
         {
             return InBounds( obj );
         }
 
-        protected bool InBounds( OBLERO.TELRILIA_UI_Element obj )
+        protected bool InBounds( OBLERO.UWB_UI_Element obj )
         {
-            return obj.GetBounds().Contains( new Point( (int)TELRILIA_UI_Mouse.Position.X, (int)TELRILIA_UI_Mouse.Position.Y ) );
+            return obj.GetBounds().Contains( new Point( (int)UWB_UI_Mouse.Position.X, (int)UWB_UI_Mouse.Position.Y ) );
 
         }
     }//end UI_ElementListener
@@ -47,7 +47,7 @@ namespace XNA_UI_Controls
     * listener for the XForm Slider Bars
     * this listener updates the value of translate upon new value reading
     */
-    public class XformInfoControlListener : TELRILIA_UI_Listener
+    public class XformInfoControlListener : UWB_UI_Listener
     {
         private string m_Type;
         private XformInfoControl m_XformInfoControl;
@@ -59,15 +59,15 @@ namespace XNA_UI_Controls
             m_XformInfoControl = xFormControl;
         }
 
-        public override bool ValueChanged( OBLERO.TELRILIA_UI_Element obj )
+        public override bool ValueChanged( OBLERO.UWB_UI_Element obj )
         {
-            if( obj.GetType() == typeof( TELRILIA_UI_SliderBar ) )
+            if( obj.GetType() == typeof( UWB_UI_SliderBar ) )
             {
                 Vector3 currValue = CurrentXFormValues;
-                RetreiveSliderValue( ref currValue, ( (TELRILIA_UI_SliderBar)(obj) ).Value / 10.0f );
+                RetreiveSliderValue( ref currValue, ( (UWB_UI_SliderBar)(obj) ).Value / 10.0f );
                 CurrentXFormValues = currValue;
             }
-            else if( obj.GetType() == typeof( TELRILIA_UI_RadioButtonSet ) )
+            else if( obj.GetType() == typeof( UWB_UI_RadioButtonSet ) )
             {
                 //update ranges of control
                 RadioButtonChanged();
@@ -113,7 +113,7 @@ namespace XNA_UI_Controls
      * Checkbox Listener for toggling various display options
      * of the current primitive or scene node
      * */
-    public class XNACheckBoxListener : TELRILIA_UI_Listener
+    public class XNACheckBoxListener : UWB_UI_Listener
     {
         private string m_Type;
         private XformInfoControl m_XformInfoControl;
@@ -138,27 +138,27 @@ namespace XNA_UI_Controls
             m_PrimitiveControl = primitiveControl;
         }
 
-        public override bool CheckedChange( OBLERO.TELRILIA_UI_Element obj )
+        public override bool CheckedChange( OBLERO.UWB_UI_Element obj )
         {
             if( m_PrimitiveControl != null && CurrentPrimitive == null )
                 return false;//a node without a primitive
             switch( m_Type )
             {
                 case "Visibility":
-                    CurrentPrimitive.setVisible( ( (TELRILIA_UI_CheckBox)obj ).IsSelected );
+                    CurrentPrimitive.setVisible( ( (UWB_UI_CheckBox)obj ).IsSelected );
                     break;
                 case "Shading":
-                    CurrentPrimitive.setShadeMode( ( (TELRILIA_UI_CheckBox)obj ).IsSelected ? eShadeMode.FLAT_SHADE : eShadeMode.UNLIT );
+                    CurrentPrimitive.setShadeMode( ( (UWB_UI_CheckBox)obj ).IsSelected ? eShadeMode.FLAT_SHADE : eShadeMode.UNLIT );
                     break;
                 case "Blending":
                     break;
                 case "Draw Bounding Box":
-                    CurrentPrimitive.setDrawBoundingVolume( ( (TELRILIA_UI_CheckBox)obj ).IsSelected );
+                    CurrentPrimitive.setDrawBoundingVolume( ( (UWB_UI_CheckBox)obj ).IsSelected );
                     break;
                 case "Draw Bounding Sphere":
                     break;
                 case "Wireframe":
-                    CurrentPrimitive.setFillMode( ( (TELRILIA_UI_CheckBox)obj ).IsSelected ? eFillMode.WIREFRAME : eFillMode.SOLID );
+                    CurrentPrimitive.setFillMode( ( (UWB_UI_CheckBox)obj ).IsSelected ? eFillMode.WIREFRAME : eFillMode.SOLID );
                     break;
                 case "Texture":
                     break;
@@ -168,7 +168,7 @@ namespace XNA_UI_Controls
                     break;
                 case "Show Pivot":
                     if( CurrentNode != null )
-                        CurrentNode.setPivotVisible( ( (TELRILIA_UI_CheckBox)obj ).IsSelected );
+                        CurrentNode.setPivotVisible( ( (UWB_UI_CheckBox)obj ).IsSelected );
                     break;
                 default: break;
             }
@@ -176,27 +176,27 @@ namespace XNA_UI_Controls
             return false;
         }
 
-        public override bool ValueChanged( OBLERO.TELRILIA_UI_Element obj )
+        public override bool ValueChanged( OBLERO.UWB_UI_Element obj )
         {
             if( m_PrimitiveControl != null && CurrentPrimitive == null )
                 return false;//a node without a primitive
             switch( m_Type )
             {
                 case "Visibility":
-                    ( (TELRILIA_UI_CheckBox)obj ).IsSelected = CurrentPrimitive.isVisible();
+                    ( (UWB_UI_CheckBox)obj ).IsSelected = CurrentPrimitive.isVisible();
                     break;
                 case "Shading":
-                    ( (TELRILIA_UI_CheckBox)obj ).IsSelected = CurrentPrimitive.getShadeMode() == eShadeMode.FLAT_SHADE;
+                    ( (UWB_UI_CheckBox)obj ).IsSelected = CurrentPrimitive.getShadeMode() == eShadeMode.FLAT_SHADE;
                     break;
                 case "Blending":
                     break;
                 case "Draw Bounding Box":
-                    ( (TELRILIA_UI_CheckBox)obj ).IsSelected = CurrentPrimitive.isDrawingBoundingVolume();
+                    ( (UWB_UI_CheckBox)obj ).IsSelected = CurrentPrimitive.isDrawingBoundingVolume();
                     break;
                 case "Draw Bounding Sphere":
                     break;
                 case "Wireframe":
-                    ( (TELRILIA_UI_CheckBox)obj ).IsSelected = CurrentPrimitive.getFillMode() == eFillMode.WIREFRAME;
+                    ( (UWB_UI_CheckBox)obj ).IsSelected = CurrentPrimitive.getFillMode() == eFillMode.WIREFRAME;
                     break;
                 case "Texture":
                     break;
@@ -206,7 +206,7 @@ namespace XNA_UI_Controls
                     break;
                 case "Show Pivot":
                     if( CurrentNode != null )
-                        ( (TELRILIA_UI_CheckBox)obj ).IsSelected = CurrentNode.isPivotVisible();
+                        ( (UWB_UI_CheckBox)obj ).IsSelected = CurrentNode.isPivotVisible();
                     break;
                 default: break;
             }
@@ -241,7 +241,7 @@ namespace XNA_UI_Controls
     /*
      * Listener for the actual GUI to check for mouse actions ONLY within the ViewportHandler Bounds
      */
-    public class ViewportHandlerListener : TELRILIA_UI_Listener
+    public class ViewportHandlerListener : UWB_UI_Listener
     {
         ViewportHandler m_ViewportHandler;
 
@@ -250,7 +250,7 @@ namespace XNA_UI_Controls
             m_ViewportHandler = handler;
         }
 
-        public override bool MousePressed( OBLERO.TELRILIA_UI_Element obj )
+        public override bool MousePressed( OBLERO.UWB_UI_Element obj )
         {
             Point mousePos;
             if( m_ViewportHandler.Visible && InBounds( out mousePos ) )
@@ -261,7 +261,7 @@ namespace XNA_UI_Controls
             return false;
         }
 
-        public override bool MouseReleased( OBLERO.TELRILIA_UI_Element obj )
+        public override bool MouseReleased( OBLERO.UWB_UI_Element obj )
         {
             Point mousePos;
             if( m_ViewportHandler.Visible && InBounds( out mousePos ) )
@@ -272,13 +272,13 @@ namespace XNA_UI_Controls
             return false;
         }
 
-        public override bool MouseMoved( OBLERO.TELRILIA_UI_Element obj )
+        public override bool MouseMoved( OBLERO.UWB_UI_Element obj )
         {
             Point mousePos;
             if( m_ViewportHandler.Visible && InBounds( out mousePos ) )
             {
                 m_ViewportHandler.OnMouseMove(
-                    TELRILIA_UI_Mouse.LeftMouseButtonDown || TELRILIA_UI_Mouse.MiddleMouseButtonDown || TELRILIA_UI_Mouse.RightMouseButtonDown, mousePos.X, mousePos.Y );
+                    UWB_UI_Mouse.LeftMouseButtonDown || UWB_UI_Mouse.MiddleMouseButtonDown || UWB_UI_Mouse.RightMouseButtonDown, mousePos.X, mousePos.Y );
 
                 return true;
             }
@@ -287,7 +287,7 @@ namespace XNA_UI_Controls
 
         private bool InBounds( out Point mousePos )
         {
-            mousePos = new Point( (int)TELRILIA_UI_Mouse.Position.X, (int)TELRILIA_UI_Mouse.Position.Y );
+            mousePos = new Point( (int)UWB_UI_Mouse.Position.X, (int)UWB_UI_Mouse.Position.Y );
             return m_ViewportHandler.Bounds.Contains( mousePos );
         }
     }
@@ -296,17 +296,17 @@ namespace XNA_UI_Controls
      * Listener for the Mouse Position Label in the StatusBar
      * that changes text the value based on the position of the mouse
      * */
-    public class MousePosLabelListener : TELRILIA_UI_Listener
+    public class MousePosLabelListener : UWB_UI_Listener
     {
-        protected TELRILIA_UI_Label m_Label;
-        public MousePosLabelListener( TELRILIA_UI_Label label )
+        protected UWB_UI_Label m_Label;
+        public MousePosLabelListener( UWB_UI_Label label )
             : base()
         {
             m_Label = label;
         }
-        public override bool MouseMoved( OBLERO.TELRILIA_UI_Element obj )
+        public override bool MouseMoved( OBLERO.UWB_UI_Element obj )
         {
-            m_Label.Text = TELRILIA_UI_Mouse.Position.X.ToString( "0" ) + " " + TELRILIA_UI_Mouse.Position.Y.ToString( "0" );
+            m_Label.Text = UWB_UI_Mouse.Position.X.ToString( "0" ) + " " + UWB_UI_Mouse.Position.Y.ToString( "0" );
             return false;
         }
 
@@ -316,15 +316,15 @@ namespace XNA_UI_Controls
      * * Listener for the Echo Label in the StatusBar
      * that changes text the value any new message goes to the echo chamber
      * */
-    public class EchoStatusBarLabelListener : TELRILIA_UI_Listener
+    public class EchoStatusBarLabelListener : UWB_UI_Listener
     {
-        protected TELRILIA_UI_Label m_Label;
-        public EchoStatusBarLabelListener( TELRILIA_UI_Label label )
+        protected UWB_UI_Label m_Label;
+        public EchoStatusBarLabelListener( UWB_UI_Label label )
             : base()
         {
             m_Label = label;
         }
-        public override bool Update( OBLERO.TELRILIA_UI_Element obj )
+        public override bool Update( OBLERO.UWB_UI_Element obj )
         {
             m_Label.Text = UWB_Utility.mEchoTextBox;
             return false;
@@ -336,18 +336,18 @@ namespace XNA_UI_Controls
     * listener for the Transform Slider Bars
     * this listener updates the label next to it to display the correct slider bar value
     */
-    public class TransformSliderBarLabelListener : TELRILIA_UI_Listener
+    public class TransformSliderBarLabelListener : UWB_UI_Listener
     {
-        private TELRILIA_UI_Label m_Label;
+        private UWB_UI_Label m_Label;
 
-        public TransformSliderBarLabelListener( TELRILIA_UI_Label label )
+        public TransformSliderBarLabelListener( UWB_UI_Label label )
         {
             m_Label = label;
         }
 
-        public override bool ValueChanged( OBLERO.TELRILIA_UI_Element obj )
+        public override bool ValueChanged( OBLERO.UWB_UI_Element obj )
         {
-            m_Label.Text = ( ( (TELRILIA_UI_SliderBar)( obj ) ).Value / 10.0f ).ToString( "0.0" );
+            m_Label.Text = ( ( (UWB_UI_SliderBar)( obj ) ).Value / 10.0f ).ToString( "0.0" );
             return false;
         }
     }//end TransformSliderBarLabelListener
@@ -356,34 +356,34 @@ namespace XNA_UI_Controls
      * Listener for the left mouse button in the StatusBar
      * that shows the state of the left mouse button
      * */
-    public class MouseButtonLabelListener : TELRILIA_UI_Listener
+    public class MouseButtonLabelListener : UWB_UI_Listener
     {
-        private TELRILIA_UI_Label m_Label;
-        public MouseButtonLabelListener( TELRILIA_UI_Label label )
+        private UWB_UI_Label m_Label;
+        public MouseButtonLabelListener( UWB_UI_Label label )
             :base()
         {
             m_Label = label;
         }
 
-        public override bool MousePressed( OBLERO.TELRILIA_UI_Element obj )
+        public override bool MousePressed( OBLERO.UWB_UI_Element obj )
         {
-            if( TELRILIA_UI_Mouse.LeftMouseButtonDown )
+            if( UWB_UI_Mouse.LeftMouseButtonDown )
                 m_Label.Text = "Down";
 
             return false;
         }
 
-        public override bool MouseDragged( OBLERO.TELRILIA_UI_Element obj )
+        public override bool MouseDragged( OBLERO.UWB_UI_Element obj )
         {
-            if( TELRILIA_UI_Mouse.LeftMouseButtonDown )
+            if( UWB_UI_Mouse.LeftMouseButtonDown )
                 m_Label.Text = "Drag";
 
             return false;
         }
 
-        public override bool MouseReleased( OBLERO.TELRILIA_UI_Element obj )
+        public override bool MouseReleased( OBLERO.UWB_UI_Element obj )
         {
-            if( !TELRILIA_UI_Mouse.LeftMouseButtonDown )
+            if( !UWB_UI_Mouse.LeftMouseButtonDown )
                 m_Label.Text = "";
 
             return false;
@@ -396,18 +396,18 @@ namespace XNA_UI_Controls
     * listener for the Primitive Control sliders
     * to listen for new color and object change from SceneTreeControl
     */
-    public class PrimitiveControlSliderBarLabelListener : TELRILIA_UI_Listener
+    public class PrimitiveControlSliderBarLabelListener : UWB_UI_Listener
     {
-        private TELRILIA_UI_Label m_Label;
+        private UWB_UI_Label m_Label;
 
-        public PrimitiveControlSliderBarLabelListener( TELRILIA_UI_Label label )
+        public PrimitiveControlSliderBarLabelListener( UWB_UI_Label label )
         {
             m_Label = label;
         }
 
-        public override bool ValueChanged( OBLERO.TELRILIA_UI_Element obj )
+        public override bool ValueChanged( OBLERO.UWB_UI_Element obj )
         {
-            m_Label.Text = ( (TELRILIA_UI_SliderBar)obj ).Value.ToString( "0" );
+            m_Label.Text = ( (UWB_UI_SliderBar)obj ).Value.ToString( "0" );
             return false;
         }
     }//end PrimitiveControlSliderBarLabelListener
@@ -416,7 +416,7 @@ namespace XNA_UI_Controls
  * listener for the Primitive Control sliders
  * to listen for new color values and set them accordingly
  */
-    public class PrimitiveControlListener : TELRILIA_UI_Listener
+    public class PrimitiveControlListener : UWB_UI_Listener
     {
         private string m_SliderBarType;
         private PrimitiveControl m_Control;
@@ -428,13 +428,13 @@ namespace XNA_UI_Controls
             m_SliderBarType = type;
         }
 
-        public override bool ValueChanged( OBLERO.TELRILIA_UI_Element obj )
+        public override bool ValueChanged( OBLERO.UWB_UI_Element obj )
         {
             //switch on which slider is being updated
-            if ( ( obj.GetType() == typeof( TELRILIA_UI_SliderBar ) ) && ( m_Control.CurrentPrimitive != null ) )
+            if ( ( obj.GetType() == typeof( UWB_UI_SliderBar ) ) && ( m_Control.CurrentPrimitive != null ) )
             {
                 Color color = m_Control.CurrentPrimitive.getFlatColor();
-                int valueUpdate = ( (TELRILIA_UI_SliderBar)obj ).Value;
+                int valueUpdate = ( (UWB_UI_SliderBar)obj ).Value;
                 switch( m_SliderBarType )
                 {
                     case "Red":
@@ -458,7 +458,7 @@ namespace XNA_UI_Controls
 
                 m_Control.CurrentPrimitive.setFlatColor( color );
             }
-            if( obj.GetType() == typeof( TELRILIA_UI_TreeView ) )
+            if( obj.GetType() == typeof( UWB_UI_TreeView ) )
             {
                 UpdateControlValues();
             }

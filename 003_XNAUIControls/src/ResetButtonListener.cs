@@ -2,7 +2,7 @@ using OBLERO;
 
 namespace XNA_UI_Controls
 {
-    public class ResetButtonListener:TELRILIA_UI_Listener
+    public class ResetButtonListener:UWB_UI_Listener
     {
         private XformInfoControl m_XformInfoControl;
 
@@ -11,7 +11,7 @@ namespace XNA_UI_Controls
             m_XformInfoControl=control;
         }
 
-        public override bool MouseReleased(TELRILIA_UI_Element obj)
+        public override bool MouseReleased(UWB_UI_Element obj)
         {
             m_XformInfoControl.ResetCurrentXform();
             return true;

@@ -12,18 +12,18 @@ namespace XNA_UI_Controls
     * class for the SceneTree Control that has the TreeView and the XformInfoControl
     * Inherits from UWB_UI_Container
     * */
-    public class SceneTreeControl : TELRILIA_UI_Container
+    public class SceneTreeControl : UWB_UI_Container
     {
         public const int width = 200;
         public int height;
 
-        TELRILIA_UI_TreeView m_ObjectsTreeView;
+        UWB_UI_TreeView m_ObjectsTreeView;
         XformInfoControl m_XformInfoControl;
         PrimitiveControl m_PrimitiveControl;
 
-        TELRILIA_UI_GUI m_GUI;
+        UWB_UI_GUI m_GUI;
 
-        internal void setGUI( TELRILIA_UI_GUI gui )
+        internal void setGUI( UWB_UI_GUI gui )
         {
             m_GUI = gui;
         }
@@ -32,7 +32,7 @@ namespace XNA_UI_Controls
         * constructor
         * Point upperRight, UWB_SceneNode root, UWB_UI_GUI gui, int height
         * */
-        internal SceneTreeControl( Point upperRight, UWB_SceneNode root, TELRILIA_UI_GUI gui, int height )
+        internal SceneTreeControl( Point upperRight, UWB_SceneNode root, UWB_UI_GUI gui, int height )
             :this( upperRight, root, gui.GetBaseContainer(), height )
         {
             m_GUI = gui;
@@ -42,7 +42,7 @@ namespace XNA_UI_Controls
         * constructor
         * Point upperRight, UWB_SceneNode root, UWB_UI_Container container, int height
         * */
-        internal SceneTreeControl( Point upperRight, UWB_SceneNode root, TELRILIA_UI_Container container, int height )
+        internal SceneTreeControl( Point upperRight, UWB_SceneNode root, UWB_UI_Container container, int height )
             :base( (int)upperRight.X, (int)upperRight.Y, width, height, Color.Azure )
         {
             this.height = height;
@@ -50,7 +50,7 @@ namespace XNA_UI_Controls
             m_PrimitiveControl = null;
 
             //build scene map here
-            m_ObjectsTreeView = new TELRILIA_UI_TreeView( root.Name, root, this, TELRILIA_UI_GUI.SmallFont );
+            m_ObjectsTreeView = new UWB_UI_TreeView( root.Name, root, this, UWB_UI_GUI.SmallFont );
 
             BuildControl( root );
 
@@ -58,7 +58,7 @@ namespace XNA_UI_Controls
             //listener for status bar update
             AddListener( new UI_ElementListener() );
 
-            container.AddItem( new TELRILIA_UI_Item( "SceneTreeControl", this ) );
+            container.AddItem( new UWB_UI_Item( "SceneTreeControl", this ) );
 
         }//end constructor
 
@@ -70,11 +70,11 @@ namespace XNA_UI_Controls
             //initial position of the TreeView Title
             m_ObjectsTreeView.Position = new Vector2( 5, 30 );
 
-            AddItem( new TELRILIA_UI_Item( "Objects Label", new TELRILIA_UI_Label( "Objects",
-                                    new Vector2( 5, 5 ), this, TELRILIA_UI_GUI.LargeFont ) ) );
+            AddItem( new UWB_UI_Item( "Objects Label", new UWB_UI_Label( "Objects",
+                                    new Vector2( 5, 5 ), this, UWB_UI_GUI.LargeFont ) ) );
 
             //build a basic root TreeNode
-            TELRILIA_UI_TreeViewNode treeNode = null;
+            UWB_UI_TreeViewNode treeNode = null;
             for( int i = 0; i < root.numChildren(); ++i )
             {
                 BuildTree( root.getChildNode(i), ref treeNode );
@@ -87,26 +87,26 @@ namespace XNA_UI_Controls
             m_ObjectsTreeView.SetSelectedNode( root.Name );
 
             //add the TreeView
-            AddItem( new TELRILIA_UI_Item( "ObjectsTreeView", m_ObjectsTreeView ) );
+            AddItem( new UWB_UI_Item( "ObjectsTreeView", m_ObjectsTreeView ) );
 
         }
 
         /*
          * Recursive helper method to build the Node Tree 
          */
-        private void BuildTree( UWB_SceneNode sceneNode, ref TELRILIA_UI_TreeViewNode treeNode )
+        private void BuildTree( UWB_SceneNode sceneNode, ref UWB_UI_TreeViewNode treeNode )
         {
             if( treeNode == null )
-                treeNode = new TELRILIA_UI_TreeViewNode( sceneNode.Name, sceneNode, TELRILIA_UI_GUI.SmallFont, this );
+                treeNode = new UWB_UI_TreeViewNode( sceneNode.Name, sceneNode, UWB_UI_GUI.SmallFont, this );
             else if( sceneNode.numChildren() == 0 )
             {
-                treeNode.AddChild( sceneNode.Name, sceneNode, TELRILIA_UI_GUI.SmallFont );
+                treeNode.AddChild( sceneNode.Name, sceneNode, UWB_UI_GUI.SmallFont );
                 //this was the last node in this recursive branch
                 return;
             }
 
             //add child to the treeNode
-            TELRILIA_UI_TreeViewNode childNode = null;
+            UWB_UI_TreeViewNode childNode = null;
             for( int i = 0; i < sceneNode.numChildren(); ++i )
             {
                 BuildTree( sceneNode.getChildNode(i), ref childNode );
@@ -123,7 +123,7 @@ namespace XNA_UI_Controls
          * accessor getter/setters for the controls
          * */
 
-        internal TELRILIA_UI_TreeView SceneTree
+        internal UWB_UI_TreeView SceneTree
         {
             get{ return m_ObjectsTreeView; }
         }

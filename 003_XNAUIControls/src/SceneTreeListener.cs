@@ -2,7 +2,7 @@ using OBLERO;
 
 namespace XNA_UI_Controls
 {
-    public class SceneTreeListener:TELRILIA_UI_Listener 
+    public class SceneTreeListener:UWB_UI_Listener 
     {
         private SceneTreeControl m_SceneTreeControl;
 
@@ -11,7 +11,7 @@ namespace XNA_UI_Controls
             m_SceneTreeControl=sceneTreeControl;
         }
 
-        public override bool ValueChanged(TELRILIA_UI_Element obj)
+        public override bool ValueChanged(UWB_UI_Element obj)
         {
             m_SceneTreeControl.UpdateControls();
             return false;

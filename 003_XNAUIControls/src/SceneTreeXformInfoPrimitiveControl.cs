@@ -11,7 +11,7 @@ namespace XNA_UI_Controls{
     /// It places them in a compact aggregate... this container... and provides a means of managing
     /// the content's graphical location.
     /// </summary>
-    public class SceneTreeXformInfoPrimitiveControl : TELRILIA_UI_Container {
+    public class SceneTreeXformInfoPrimitiveControl : UWB_UI_Container {
 
         public const int width = 300, defaultHeight = 685;
         int height;
@@ -21,10 +21,10 @@ namespace XNA_UI_Controls{
         PrimitiveControl m_PrimitiveControl;
 
         public int CurrentHeight { get { return height; } }
-        public SceneTreeXformInfoPrimitiveControl(Point upperRight, UWB_XNALib.UWB_SceneNode rootNode, TELRILIA_UI_GUI m_GUI, int sceneTreeHeight) :
-               this(upperRight, rootNode, (TELRILIA_UI_Container)m_GUI.GetBaseContainer(), sceneTreeHeight) { m_SceneTree.setGUI(m_GUI); }
+        public SceneTreeXformInfoPrimitiveControl(Point upperRight, UWB_XNALib.UWB_SceneNode rootNode, UWB_UI_GUI m_GUI, int sceneTreeHeight) :
+               this(upperRight, rootNode, (UWB_UI_Container)m_GUI.GetBaseContainer(), sceneTreeHeight) { m_SceneTree.setGUI(m_GUI); }
         // The custom Xform & Primitive contorls.
-        public SceneTreeXformInfoPrimitiveControl(Point upperRight, UWB_XNALib.UWB_SceneNode rootNode, TELRILIA_UI_Container container, int sceneTreeHeight) :
+        public SceneTreeXformInfoPrimitiveControl(Point upperRight, UWB_XNALib.UWB_SceneNode rootNode, UWB_UI_Container container, int sceneTreeHeight) :
             base(upperRight.X, upperRight.Y, width, sceneTreeHeight + XformInfoControl.height + 240, Color.Transparent) { // width and height...
             this.ClearBackground = false;
             this.height = sceneTreeHeight + XformInfoControl.height + 240;

@@ -10,7 +10,7 @@ namespace XNA_UI_Controls{
     /// to support tables and containers using engine mouse button test methods... the private methods
     /// within UWB_UI_Container.
     /// </summary>
-    public class XNA_UI_Container : TELRILIA_UI_Container {
+    public class XNA_UI_Container : UWB_UI_Container {
         public XNA_UI_Container(int x, int y, int width, int height, Color clearColor) :
             base(x, y, width, height, clearColor){
             this.IsVisible = true;

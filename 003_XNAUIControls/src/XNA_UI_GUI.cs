@@ -13,7 +13,7 @@ namespace XNA_UI_Controls
      * UWB_UI_GUI derivative to initialize a ViewportHandlerContainer that serves no other function other
      * than allow for checking of mouse events within the viewport
      * */
-    public class XNA_UI_GUI : TELRILIA_UI_GUI
+    public class XNA_UI_GUI : UWB_UI_GUI
     {
         private XNA_UI_Container m_ViewportHandlerContainer;
 

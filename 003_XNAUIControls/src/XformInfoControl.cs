@@ -11,19 +11,19 @@ namespace XNA_UI_Controls {
     /// Container for XForm controllers to Set Translate, Scale, Rotate and Pivot values for either a node in a TreeView or for a 
     /// set of xform values.
     /// </summary>
-    public class XformInfoControl : TELRILIA_UI_Container {
+    public class XformInfoControl : UWB_UI_Container {
         public const int width = 300;
         public const int height = 145;
         public const int margin = 5;
 
         private const string initRadioButton = "Translate";
-        TELRILIA_UI_RadioButtonSet m_controlsRadioSet;
+        UWB_UI_RadioButtonSet m_controlsRadioSet;
 
-        TELRILIA_UI_SliderBar m_xSliderBar;
-        TELRILIA_UI_SliderBar m_ySliderBar;
-        TELRILIA_UI_SliderBar m_zSliderBar;
-        TELRILIA_UI_CheckBox m_PivotCheckBox;
-        TELRILIA_UI_Button m_ResetButton;
+        UWB_UI_SliderBar m_xSliderBar;
+        UWB_UI_SliderBar m_ySliderBar;
+        UWB_UI_SliderBar m_zSliderBar;
+        UWB_UI_CheckBox m_PivotCheckBox;
+        UWB_UI_Button m_ResetButton;
 
         // We need to save the initial xform and pivot values to reset to when the button is pressed.
         internal struct sNodeInfo
@@ -35,7 +35,7 @@ namespace XNA_UI_Controls {
         }
         List<sNodeInfo> m_ResetInfo;    
 
-        TELRILIA_UI_TreeView m_Root;     // Optional. When invalid allows selection from a list of xforms... m_Xforms. 
+        UWB_UI_TreeView m_Root;     // Optional. When invalid allows selection from a list of xforms... m_Xforms. 
         // UWB_SceneNode [TreeView].GetCurrentSelectedNodeValue() is used for the controls.
 
         List<UWB_XNALib.UWB_XFormInfo> m_Xforms;    // An alternative list for stand alone xform operations.
@@ -47,31 +47,31 @@ namespace XNA_UI_Controls {
         /// <param name="upperRight">m_Bounds is assumed to be anchored at the uppperRight corner..</param>
         /// <param name="xform"></param>
         /// <param name="gui"></param>
-        public XformInfoControl(Point upperRight, UWB_XNALib.UWB_XFormInfo xform, TELRILIA_UI_GUI gui) :
-            this(upperRight, xform, (TELRILIA_UI_Container)gui.GetBaseContainer()){}
+        public XformInfoControl(Point upperRight, UWB_XNALib.UWB_XFormInfo xform, UWB_UI_GUI gui) :
+            this(upperRight, xform, (UWB_UI_Container)gui.GetBaseContainer()){}
         /// <summary>
         /// Want to control xforms associated with nodes in the TreeView.  Need to add this container to the supplied GUI/Container.
         /// </summary>
         /// <param name="upperRight">m_Bounds is assumed to be anchored at the uppperRight corner..</param>
         /// <param name="root"></param>
         /// <param name="gui"></param>
-        public XformInfoControl(Point upperRight, TELRILIA_UI_TreeView root, TELRILIA_UI_GUI gui) :
-            this(upperRight, root, (TELRILIA_UI_Container)gui.GetBaseContainer()) {}
+        public XformInfoControl(Point upperRight, UWB_UI_TreeView root, UWB_UI_GUI gui) :
+            this(upperRight, root, (UWB_UI_Container)gui.GetBaseContainer()) {}
         /// <summary>
         /// Want to control the xforms associated with objects in the list.  Need to add this container to the supplied GUI/Container.
         /// </summary>
         /// <param name="upperRight">m_Bounds is assumed to be anchored at the uppperRight corner..</param>
         /// <param name="xformList"></param>
         /// <param name="gui"></param>
-        public XformInfoControl(Point upperRight, List<UWB_XNALib.UWB_XFormInfo> xformList, TELRILIA_UI_GUI gui) :
-            this(upperRight, xformList, (TELRILIA_UI_Container)gui.GetBaseContainer()) {}
+        public XformInfoControl(Point upperRight, List<UWB_XNALib.UWB_XFormInfo> xformList, UWB_UI_GUI gui) :
+            this(upperRight, xformList, (UWB_UI_Container)gui.GetBaseContainer()) {}
         /// <summary>
         /// Want to control a single xform.  Container set by caller includes the necessary container management.
         /// </summary>
         /// <param name="upperRight">m_Bounds is assumed to be anchored at the uppperRight corner..</param>
         /// <param name="xform"></param>
         /// <param name="container"></param>
-        internal XformInfoControl(Point upperRight, UWB_XNALib.UWB_XFormInfo xform, TELRILIA_UI_Container container) :
+        internal XformInfoControl(Point upperRight, UWB_XNALib.UWB_XFormInfo xform, UWB_UI_Container container) :
         this(upperRight, container) {
             m_Xforms = new List<UWB_XNALib.UWB_XFormInfo>();
             m_Xforms.Add(xform);
@@ -84,7 +84,7 @@ namespace XNA_UI_Controls {
         /// <param name="upperRight">m_Bounds is assumed to be anchored at the uppperRight corner..</param>
         /// <param name="root"></param>
         /// <param name="container"></param>
-        internal XformInfoControl(Point upperRight, TELRILIA_UI_TreeView root, TELRILIA_UI_Container container) :
+        internal XformInfoControl(Point upperRight, UWB_UI_TreeView root, UWB_UI_Container container) :
         this(upperRight, container) {
             m_Root = root;
             SaveResetInfo((UWB_XNALib.UWB_SceneNode)m_Root.GetRoot().Value);
@@ -96,72 +96,72 @@ namespace XNA_UI_Controls {
         /// <param name="upperRight">m_Bounds is assumed to be anchored at the uppperRight corner..</param>
         /// <param name="xformList"></param>
         /// <param name="container"></param>
-        internal XformInfoControl(Point upperRight, List<UWB_XNALib.UWB_XFormInfo> xformList, TELRILIA_UI_Container container) :
+        internal XformInfoControl(Point upperRight, List<UWB_XNALib.UWB_XFormInfo> xformList, UWB_UI_Container container) :
         this(upperRight, container){
             m_Xforms = xformList;
             SaveResetInfo();
             UpdateControlValues();
         }
-        XformInfoControl(Point upperRight, TELRILIA_UI_Container container) :
+        XformInfoControl(Point upperRight, UWB_UI_Container container) :
             base(upperRight.X, upperRight.Y, width, height, Color.Azure) {
             m_Root = null;
             m_Xforms = null;
             m_ResetInfo = new List<sNodeInfo>();
             BuildXformInfoControl();
             this.AddListener(new UI_ElementListener());
-            container.AddItem(new TELRILIA_UI_Item("XformInfoControl", this));
+            container.AddItem(new UWB_UI_Item("XformInfoControl", this));
         }
         // Top Left Corner of this control is always... X = 0,0, Y = m_Bounds.Bottom
         void BuildXformInfoControl() {
-            AddItem(new TELRILIA_UI_Item("XformInfo Label", new TELRILIA_UI_Label("XformInfo Control", new Vector2(115, 5), this, TELRILIA_UI_GUI.LargeFont)));
-            AddItem(new TELRILIA_UI_Item("Controls Label", new TELRILIA_UI_Label("Controls", new Vector2(20, 28), this, TELRILIA_UI_GUI.SmallFont)));
-            m_controlsRadioSet = new TELRILIA_UI_RadioButtonSet();
-            m_controlsRadioSet.AddRadioButton(new TELRILIA_UI_RadioButton(initRadioButton, new Vector2(10f, 45), this, TELRILIA_UI_GUI.SmallFont));
-            m_controlsRadioSet.AddRadioButton(new TELRILIA_UI_RadioButton("Scale", new Vector2(10f, 60), this, TELRILIA_UI_GUI.SmallFont));
-            m_controlsRadioSet.AddRadioButton(new TELRILIA_UI_RadioButton("Rotate", new Vector2(10f, 75), this, TELRILIA_UI_GUI.SmallFont));
-            m_controlsRadioSet.AddRadioButton(new TELRILIA_UI_RadioButton("Pivot", new Vector2(10f, 90), this, TELRILIA_UI_GUI.SmallFont));
+            AddItem(new UWB_UI_Item("XformInfo Label", new UWB_UI_Label("XformInfo Control", new Vector2(115, 5), this, UWB_UI_GUI.LargeFont)));
+            AddItem(new UWB_UI_Item("Controls Label", new UWB_UI_Label("Controls", new Vector2(20, 28), this, UWB_UI_GUI.SmallFont)));
+            m_controlsRadioSet = new UWB_UI_RadioButtonSet();
+            m_controlsRadioSet.AddRadioButton(new UWB_UI_RadioButton(initRadioButton, new Vector2(10f, 45), this, UWB_UI_GUI.SmallFont));
+            m_controlsRadioSet.AddRadioButton(new UWB_UI_RadioButton("Scale", new Vector2(10f, 60), this, UWB_UI_GUI.SmallFont));
+            m_controlsRadioSet.AddRadioButton(new UWB_UI_RadioButton("Rotate", new Vector2(10f, 75), this, UWB_UI_GUI.SmallFont));
+            m_controlsRadioSet.AddRadioButton(new UWB_UI_RadioButton("Pivot", new Vector2(10f, 90), this, UWB_UI_GUI.SmallFont));
             m_controlsRadioSet.SetSelectedRadioButton(initRadioButton);
             m_controlsRadioSet.AddListener(new XformInfoControlListener("", this));
-            AddItem(new TELRILIA_UI_Item("ControlsRadioSet", m_controlsRadioSet));
-            AddItem(new TELRILIA_UI_Item("Transform Label", new TELRILIA_UI_Label("Transform", new Vector2(160f, 28), this, TELRILIA_UI_GUI.SmallFont)));
+            AddItem(new UWB_UI_Item("ControlsRadioSet", m_controlsRadioSet));
+            AddItem(new UWB_UI_Item("Transform Label", new UWB_UI_Label("Transform", new Vector2(160f, 28), this, UWB_UI_GUI.SmallFont)));
 
-            m_xSliderBar = new TELRILIA_UI_SliderBar(new Vector2(105, 45), 160, this);
+            m_xSliderBar = new UWB_UI_SliderBar(new Vector2(105, 45), 160, this);
             m_xSliderBar.SetValue(0);
             AddItem("xSliderBar", m_xSliderBar);
-            AddItem(new TELRILIA_UI_Item("XLabel", new TELRILIA_UI_Label("X/R", new Vector2(85f, 45), this, TELRILIA_UI_GUI.SmallFont)));
+            AddItem(new UWB_UI_Item("XLabel", new UWB_UI_Label("X/R", new Vector2(85f, 45), this, UWB_UI_GUI.SmallFont)));
             float value = m_xSliderBar.Value / 10f;
-            TELRILIA_UI_Label xSliderBarLabel = new TELRILIA_UI_Label(value.ToString("0.0"), new Vector2(275f, 45f), this, TELRILIA_UI_GUI.SmallFont);
+            UWB_UI_Label xSliderBarLabel = new UWB_UI_Label(value.ToString("0.0"), new Vector2(275f, 45f), this, UWB_UI_GUI.SmallFont);
             AddItem("xSliderBarLabel", xSliderBarLabel);
             m_xSliderBar.AddListener(new TransformSliderBarLabelListener(xSliderBarLabel));
             m_xSliderBar.AddListener(new XformInfoControlListener("X", this));
 
-            m_ySliderBar = new TELRILIA_UI_SliderBar(new Vector2(105, 70), 160, this);
+            m_ySliderBar = new UWB_UI_SliderBar(new Vector2(105, 70), 160, this);
             m_ySliderBar.SetValue(0);
             AddItem("ySliderBar", m_ySliderBar);
-            AddItem(new TELRILIA_UI_Item("YLabel", new TELRILIA_UI_Label("Y", new Vector2(90f, 70), this, TELRILIA_UI_GUI.SmallFont)));
+            AddItem(new UWB_UI_Item("YLabel", new UWB_UI_Label("Y", new Vector2(90f, 70), this, UWB_UI_GUI.SmallFont)));
             value = m_ySliderBar.Value / 10f;
-            TELRILIA_UI_Label ySliderBarLabel = new TELRILIA_UI_Label(value.ToString("0.0"), new Vector2(275f, 70f), this, TELRILIA_UI_GUI.SmallFont);
+            UWB_UI_Label ySliderBarLabel = new UWB_UI_Label(value.ToString("0.0"), new Vector2(275f, 70f), this, UWB_UI_GUI.SmallFont);
             AddItem("ySliderBarLabel", ySliderBarLabel);
             m_ySliderBar.AddListener(new TransformSliderBarLabelListener(ySliderBarLabel));
             m_ySliderBar.AddListener(new XformInfoControlListener("Y", this));
 
-            m_zSliderBar = new TELRILIA_UI_SliderBar(new Vector2(105, 95), 160, this);
+            m_zSliderBar = new UWB_UI_SliderBar(new Vector2(105, 95), 160, this);
             m_zSliderBar.SetValue(0);
             AddItem("zSliderBar", m_zSliderBar);
-            AddItem(new TELRILIA_UI_Item("ZLabel", new TELRILIA_UI_Label("Z", new Vector2(90f, 95), this, TELRILIA_UI_GUI.SmallFont)));
-            TELRILIA_UI_Label zSliderBarLabel = new TELRILIA_UI_Label((m_zSliderBar.Value / 10f).ToString("0.0"),
-                                            new Vector2(275f, 95f), this, TELRILIA_UI_GUI.SmallFont);
+            AddItem(new UWB_UI_Item("ZLabel", new UWB_UI_Label("Z", new Vector2(90f, 95), this, UWB_UI_GUI.SmallFont)));
+            UWB_UI_Label zSliderBarLabel = new UWB_UI_Label((m_zSliderBar.Value / 10f).ToString("0.0"),
+                                            new Vector2(275f, 95f), this, UWB_UI_GUI.SmallFont);
             AddItem("zSliderBarLabel", zSliderBarLabel);
             m_zSliderBar.AddListener(new TransformSliderBarLabelListener(zSliderBarLabel));
             m_zSliderBar.AddListener(new XformInfoControlListener("Z", this));
 
-            m_PivotCheckBox = new TELRILIA_UI_CheckBox("Show Pivot", new Vector2(10f, 120f), this, TELRILIA_UI_GUI.SmallFont);
+            m_PivotCheckBox = new UWB_UI_CheckBox("Show Pivot", new Vector2(10f, 120f), this, UWB_UI_GUI.SmallFont);
             m_PivotCheckBox.AddListener(new XNACheckBoxListener("Show Pivot", this));
-            AddItem(new TELRILIA_UI_Item("Show Pivot", m_PivotCheckBox));
+            AddItem(new UWB_UI_Item("Show Pivot", m_PivotCheckBox));
             UpdateSliderRanges();
-            m_ResetButton = new TELRILIA_UI_Button("Reset", new Vector2(222f, 118f), this, TELRILIA_UI_GUI.SmallFont);
+            m_ResetButton = new UWB_UI_Button("Reset", new Vector2(222f, 118f), this, UWB_UI_GUI.SmallFont);
             m_ResetButton.AddListener(new ResetButtonListener(this));
-            AddItem(new TELRILIA_UI_Item("Reset Button", m_ResetButton));
+            AddItem(new UWB_UI_Item("Reset Button", m_ResetButton));
         }
         internal void UpdateControlValues() {
             this.SetSliderValues(this.CurrentXFormValues);
@@ -261,15 +261,15 @@ namespace XNA_UI_Controls {
         }
 
         public override bool SetMousePressed() {
-            Point localMousePosition = new Point((int)TELRILIA_UI_Mouse.Position.X, (int)TELRILIA_UI_Mouse.Position.Y);
+            Point localMousePosition = new Point((int)UWB_UI_Mouse.Position.X, (int)UWB_UI_Mouse.Position.Y);
             return LeftMouseButtonDown(localMousePosition);
         }
         public override bool SetMouseReleased() {
-            Point localMousePosition = new Point((int)TELRILIA_UI_Mouse.Position.X, (int)TELRILIA_UI_Mouse.Position.Y);
+            Point localMousePosition = new Point((int)UWB_UI_Mouse.Position.X, (int)UWB_UI_Mouse.Position.Y);
             return LeftMouseButtonReleased(localMousePosition);
         }
         public override bool SetMouseMoved() {
-            Point localMousePosition = new Point((int)TELRILIA_UI_Mouse.Position.X, (int)TELRILIA_UI_Mouse.Position.Y);
+            Point localMousePosition = new Point((int)UWB_UI_Mouse.Position.X, (int)UWB_UI_Mouse.Position.Y);
             return MouseMoved(localMousePosition);
         }
         protected override bool MiddleMouseButtonDown(Point mousePosition) {
@@ -288,7 +288,7 @@ namespace XNA_UI_Controls {
             }
         }
         internal string CurrentRadioButton {
-            get { return ((TELRILIA_UI_CheckBox)m_controlsRadioSet.GetSelectedRadioButton()).Text; }
+            get { return ((UWB_UI_CheckBox)m_controlsRadioSet.GetSelectedRadioButton()).Text; }
         }
         internal UWB_XNALib.UWB_SceneNode CurrentNode {
             get {

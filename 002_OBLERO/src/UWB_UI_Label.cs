@@ -4,13 +4,13 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace OBLERO
 {
-    public class TELRILIA_UI_Label : TELRILIA_UI_Element
+    public class UWB_UI_Label : UWB_UI_Element
     {
         private string m_Text;                      // The text that will be displayed
         private SpriteFont m_SpriteFont;            // The font used by the object
         private Vector2 m_Position;                 // The position of it on the screen
         private Color m_FontColor;                   // The font color of the text
-        private TELRILIA_UI_Container m_Container;      // The container that it is in
+        private UWB_UI_Container m_Container;      // The container that it is in
         private Color m_SelectedColor;               // The color of the background when selected
         private Rectangle m_BackgroundDrawArea;
         private bool m_DrawSelectedBackground;       // If it should draw the selecting background
@@ -20,22 +20,22 @@ namespace OBLERO
         private static Rectangle SOURCE_BACKGROUND_IMAGE_RECTANGLE = new Rectangle(0, 0, 1, 1);
         private static int BACKGROUND_BORDER_LENGTH = 2;              // Length of the border around text when it is selcted
 
-        public TELRILIA_UI_Label(string text, TELRILIA_UI_Container container, SpriteFont spriteFont)
+        public UWB_UI_Label(string text, UWB_UI_Container container, SpriteFont spriteFont)
         {
             Initialize(container, text, Vector2.Zero, Color.Black, spriteFont);
         }
 
-        public TELRILIA_UI_Label(string text, Vector2 position, TELRILIA_UI_Container container, SpriteFont spriteFont)
+        public UWB_UI_Label(string text, Vector2 position, UWB_UI_Container container, SpriteFont spriteFont)
         {
             Initialize(container, text, position, Color.Black, spriteFont);
         }
 
-        public TELRILIA_UI_Label(string text, Vector2 position, Color color, TELRILIA_UI_Container container, SpriteFont spriteFont)
+        public UWB_UI_Label(string text, Vector2 position, Color color, UWB_UI_Container container, SpriteFont spriteFont)
         {
             Initialize(container, text, position, color, spriteFont);
         }
 
-        private void Initialize(TELRILIA_UI_Container container, string text, Vector2 position, Color color, SpriteFont spriteFont)
+        private void Initialize(UWB_UI_Container container, string text, Vector2 position, Color color, SpriteFont spriteFont)
         {
             m_Container = container;
             m_Text = text;

@@ -12,7 +12,7 @@ namespace OBLERO
 	/// The GUI will hook into an existing gametime loop and provide event handlers that you can inspect
 	/// for results from user input.
 	/// </summary>
-    public class TELRILIA_UI_GUI
+    public class UWB_UI_GUI
     {
 		/// <summary>
         /// The XNA device object for graphics resources
@@ -33,21 +33,21 @@ namespace OBLERO
 		/// The base container in which all other GUI element are added to in order for the GUI to process.
 		/// By default the container's background is transparent. If you wish to change this simply change
 		/// the background color or create a container whose background is a non-transparent color.
-		/// Furthermore, user written GUI objects should inherit TELRILIA_UI_Element and add the element to 
+		/// Furthermore, user written GUI objects should inherit UWB_UI_Element and add the element to 
 		/// the base container.
 		/// </summary>
-        protected TELRILIA_UI_Container m_BaseContainer;
+        protected UWB_UI_Container m_BaseContainer;
         
         /// <summary>
 		/// The game's custom mouse object that serves as a visual representation in the application.
 		/// The application mouse is independent of the game's OS mouse/cursor.
 		/// </summary>
-        private TELRILIA_UI_Mouse m_Mouse;
+        private UWB_UI_Mouse m_Mouse;
 
         /// <summary>
         /// Friendly method that provides a means of enabling and disabling XBox controller inputs to the GUI
         /// </summary>
-        private TELRILIA_Controller m_Controller;
+        private UWB_Controller m_Controller;
 
 		/// <summary>
 		/// Track the last know left mouse button state.
@@ -81,7 +81,7 @@ namespace OBLERO
         /// Initializes an instance of the GUI and set up various GUI member variables~
         /// </summary>
 		/// <param name="game">The game's state.</param>
-        public TELRILIA_UI_GUI(Game game)
+        public UWB_UI_GUI(Game game)
         {
         	// The game to which the GUI is wrapped around
         	m_Game = game;
@@ -95,33 +95,33 @@ namespace OBLERO
             m_nodeChanged = false;
 
             // Initializes all the GUI's preloaded assets that text and images use.
-            TELRILIA_UI_Label.InitializeImage(content);
-            TELRILIA_UI_CheckBox.InitializeImage(content);
-            TELRILIA_UI_RadioButton.InitializeImage(content);
-            TELRILIA_UI_TreeViewNode.InitializeImage(content);
-            TELRILIA_UI_SliderBar.InitializeImage(content);
-            TELRILIA_UI_Button.InitializeImage(content);
+            UWB_UI_Label.InitializeImage(content);
+            UWB_UI_CheckBox.InitializeImage(content);
+            UWB_UI_RadioButton.InitializeImage(content);
+            UWB_UI_TreeViewNode.InitializeImage(content);
+            UWB_UI_SliderBar.InitializeImage(content);
+            UWB_UI_Button.InitializeImage(content);
 
             // Load the game's font assets from the file system/content assets
             m_smFont    = content.Load<SpriteFont>(SMALL_FONT_LOC);
             m_lgFont    = content.Load<SpriteFont>(LARGE_FONT_LOC);
             m_titleFont = content.Load<SpriteFont>(CONTENT_TITLE_FONT_LOC);
             
-            // Polling input controller states in the XBox controller is deferred to through the custom TELRILIA_Controller object
-            m_Controller = new TELRILIA_Controller(PlayerIndex.One);
+            // Polling input controller states in the XBox controller is deferred to through the custom UWB_Controller object
+            m_Controller = new UWB_Controller(PlayerIndex.One);
             
             // Needed in order to blitt the GUI'S graphics assets on top of the previous flushed content to the back buffer
             m_SpriteBatch = new SpriteBatch(m_Graphics);
 
             // Initialize the base container to occupy the entire surface area of the game's viewport, transparent background
-            m_BaseContainer = new TELRILIA_UI_Container(m_Graphics.Viewport.X, m_Graphics.Viewport.Y, m_Graphics.Viewport.Width, m_Graphics.Viewport.Height, Color.Transparent);
+            m_BaseContainer = new UWB_UI_Container(m_Graphics.Viewport.X, m_Graphics.Viewport.Y, m_Graphics.Viewport.Width, m_Graphics.Viewport.Height, Color.Transparent);
 
             // Make sure the container's background is always transparent
             m_BaseContainer.ClearBackground = false;
 
             // Set up the GUI's custom mouse object
-            m_Mouse = new TELRILIA_UI_Mouse();
-            TELRILIA_UI_Mouse.Init(m_BaseContainer, content);
+            m_Mouse = new UWB_UI_Mouse();
+            UWB_UI_Mouse.Init(m_BaseContainer, content);
 
             // Serves as a texture copy object between frames to store the composited graphic intermediate state 
             m_ResolveTexture = new ResolveTexture2D(m_Graphics, m_Graphics.Viewport.Width, m_Graphics.Viewport.Height, 1, SurfaceFormat.Color);
@@ -144,8 +144,8 @@ namespace OBLERO
         /// <summary>
         /// Get the base container.
         /// </summary>
-        /// <returns>A TELRILIA_UI_Container representing the gui base.</returns>
-        public TELRILIA_UI_Container GetBaseContainer()
+        /// <returns>A UWB_UI_Container representing the gui base.</returns>
+        public UWB_UI_Container GetBaseContainer()
         {
         	return m_BaseContainer;
         }
@@ -154,7 +154,7 @@ namespace OBLERO
         /// Add a child element to the game's GUI object that belongs to the base container.
         /// </summary>
         /// <param name="item">The child element to be added.</param>
-        public void AddItem(TELRILIA_UI_Item item)
+        public void AddItem(UWB_UI_Item item)
         {
         	m_BaseContainer.AddItem(item);
         }
@@ -164,17 +164,17 @@ namespace OBLERO
         /// </summary>
         /// <param name="name">The unique identifier for the child element to be added.</param>
         /// <param name="item">The child element to be added.</param>
-        public void AddItem(string name, TELRILIA_UI_Element item)
+        public void AddItem(string name, UWB_UI_Element item)
         {
-        	m_BaseContainer.AddItem(new TELRILIA_UI_Item(name, item));
+        	m_BaseContainer.AddItem(new UWB_UI_Item(name, item));
         }
         
         /// <summary>
         /// Get a reference to a child within the base container, where the element's unique identifier is known
         /// </summary>
         /// <param name="name">The unique identifier of the child container being requested.</param>
-		/// <returns>A <see cref="TELRILIA_UI_Element"/></returns>
-        public TELRILIA_UI_Element GetItem(string name)
+		/// <returns>A <see cref="UWB_UI_Element"/></returns>
+        public UWB_UI_Element GetItem(string name)
         {
         	return m_BaseContainer.GetItem(name);
         }
@@ -198,29 +198,29 @@ namespace OBLERO
                 #region XBox Controller Interaction
 
                 // For development, the mouse buttons are mapped to A,B & Y
-                TELRILIA_UI_Mouse.LeftMouseButtonDown  = (m_Controller.Buttons.A == ButtonState.Pressed);
-                TELRILIA_UI_Mouse.RightMouseButtonDown = (m_Controller.Buttons.B == ButtonState.Pressed);
-                TELRILIA_UI_Mouse.MiddleMouseButtonDown = (m_Controller.Buttons.Y == ButtonState.Pressed);
+                UWB_UI_Mouse.LeftMouseButtonDown  = (m_Controller.Buttons.A == ButtonState.Pressed);
+                UWB_UI_Mouse.RightMouseButtonDown = (m_Controller.Buttons.B == ButtonState.Pressed);
+                UWB_UI_Mouse.MiddleMouseButtonDown = (m_Controller.Buttons.Y == ButtonState.Pressed);
 
                 // The joy stick on the controller serves as the means of changing the mouse position
-                TELRILIA_UI_Mouse.MoveMousePosition(m_Controller.ThumbSticks.Left * new Vector2(1.0f, -1.0f));
+                UWB_UI_Mouse.MoveMousePosition(m_Controller.ThumbSticks.Left * new Vector2(1.0f, -1.0f));
 
                 // Cache the newly updated mouse position
-                Point mousePosition = new Point((int)(TELRILIA_UI_Mouse.Position.X), (int)(TELRILIA_UI_Mouse.Position.Y));
+                Point mousePosition = new Point((int)(UWB_UI_Mouse.Position.X), (int)(UWB_UI_Mouse.Position.Y));
 
                 #endregion
 
                 // Handle event changes to any of the mouse input controls
-                if(TELRILIA_UI_Mouse.HasMouseMoved == true) { MouseMoved(mousePosition); }
+                if(UWB_UI_Mouse.HasMouseMoved == true) { MouseMoved(mousePosition); }
 
                 // Handle left click mouse events accounting for the previous control state
-                if(TELRILIA_UI_Mouse.LeftMouseButtonDown == true)
+                if(UWB_UI_Mouse.LeftMouseButtonDown == true)
                 {
                     if(m_MouseLeftClickOldState == false)
                     {
                         LeftMouseButtonDown(mousePosition);
                     }
-                    else if(TELRILIA_UI_Mouse.HasMouseMoved == true)
+                    else if(UWB_UI_Mouse.HasMouseMoved == true)
                     {
                         LeftMouseButtonDrag(mousePosition);
                     }
@@ -231,13 +231,13 @@ namespace OBLERO
                 }
 
                 // Handle right click mouse events accounting for the previous control state
-                if(TELRILIA_UI_Mouse.RightMouseButtonDown == true)
+                if(UWB_UI_Mouse.RightMouseButtonDown == true)
                 {
                     if(m_MouseRightClickOldState == false)
                     {
                         RightMouseButtonDown(mousePosition);
                     }
-                    else if (TELRILIA_UI_Mouse.HasMouseMoved == true)
+                    else if (UWB_UI_Mouse.HasMouseMoved == true)
                     {
                         RightMouseButtonDrag(mousePosition);
                     }
@@ -248,13 +248,13 @@ namespace OBLERO
                 }
 
                 // Handle middle click mouse events accounting for the previous control state
-                if(TELRILIA_UI_Mouse.MiddleMouseButtonDown == true)
+                if(UWB_UI_Mouse.MiddleMouseButtonDown == true)
                 {
                     if (m_MouseMiddleClickOldState == false)
                     {
                         MiddleMouseButtonDown(mousePosition);
                     }
-                    else if (TELRILIA_UI_Mouse.HasMouseMoved == true)
+                    else if (UWB_UI_Mouse.HasMouseMoved == true)
                     {
                         MiddleMouseButtonDrag(mousePosition);
                     }
@@ -277,10 +277,10 @@ namespace OBLERO
             }
             
             // Prepare for the next set of controller states
-            TELRILIA_UI_Mouse.HasMouseMoved  = false;
-            m_MouseLeftClickOldState    = TELRILIA_UI_Mouse.LeftMouseButtonDown;
-            m_MouseRightClickOldState   = TELRILIA_UI_Mouse.RightMouseButtonDown;
-            m_MouseMiddleClickOldState  = TELRILIA_UI_Mouse.MiddleMouseButtonDown;
+            UWB_UI_Mouse.HasMouseMoved  = false;
+            m_MouseLeftClickOldState    = UWB_UI_Mouse.LeftMouseButtonDown;
+            m_MouseRightClickOldState   = UWB_UI_Mouse.RightMouseButtonDown;
+            m_MouseMiddleClickOldState  = UWB_UI_Mouse.MiddleMouseButtonDown;
             m_StartOldState             = m_Controller.Buttons.Start == ButtonState.Pressed;
         }
       
@@ -422,7 +422,7 @@ namespace OBLERO
         /// <summary>
         /// The GUI's cursor, usually the mouse arrow icon pointer image...
         /// </summary>
-        public TELRILIA_UI_Mouse Mouse
+        public UWB_UI_Mouse Mouse
         {
         	get{ return m_Mouse; }
         }

@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.Input;
 
 namespace OBLERO
 {
-    public class TELRILIA_UI_SliderBar : TELRILIA_UI_Element
+    public class UWB_UI_SliderBar : UWB_UI_Element
     {
         private static readonly string CONTENT_SLIDERBAR_SELECTOR_PATH_NAME = "Images/SliderBarSelector";     // Image path
         private static readonly string CONTENT_SLIDERBAR_PATH_NAME = "Images/SliderBar";
@@ -25,7 +25,7 @@ namespace OBLERO
         private Rectangle m_SelectorImageRect, m_BarImageRect;       // Image area of the object
         private Rectangle m_SelectorDrawArea, m_BarDrawArea;               // Draw area of the object
         private Color m_TintColor;                      // Color of the object image
-        private TELRILIA_UI_Container m_Container;         // Parent container
+        private UWB_UI_Container m_Container;         // Parent container
         private Vector2 m_Position;
         private int m_Width;                            // Width of slider bar
         private int m_Value, m_MinValue, m_MaxValue;    // Value and range of the slider
@@ -35,17 +35,17 @@ namespace OBLERO
         private int m_PrevDelta;                        // Initial mouse offset
         private int m_RangeThreshold;                   // Number of pixels of change in the slider size that means a slider is not moving
 
-        public TELRILIA_UI_SliderBar(TELRILIA_UI_Container container)
+        public UWB_UI_SliderBar(UWB_UI_Container container)
         {
             Initialize(Vector2.Zero, 100, container);
         }
 
-        public TELRILIA_UI_SliderBar(Vector2 position, int width, TELRILIA_UI_Container container)
+        public UWB_UI_SliderBar(Vector2 position, int width, UWB_UI_Container container)
         {
             Initialize(position, width, container);
         }
 
-        private void Initialize(Vector2 position, int width, TELRILIA_UI_Container container)
+        private void Initialize(Vector2 position, int width, UWB_UI_Container container)
         {
             m_MouseLeftClickOldState = false;
             m_SelectorFreeMovement = false;
@@ -190,9 +190,9 @@ namespace OBLERO
 
         public override void Update(GameTime gameTime)
         {           // Update and set value
-            if (TELRILIA_UI_Mouse.LeftMouseButtonDown)
+            if (UWB_UI_Mouse.LeftMouseButtonDown)
             {
-                Vector2 mouseLoc = TELRILIA_UI_Mouse.Position;
+                Vector2 mouseLoc = UWB_UI_Mouse.Position;
                 bool contains = m_Bounds.Contains((int)mouseLoc.X, (int)mouseLoc.Y);
                 if (!contains)
                 {
@@ -278,10 +278,10 @@ namespace OBLERO
                 // Keep width the same
                 m_BarDrawArea.Width = m_Width;
 
-                Vector2 mouseLoc = TELRILIA_UI_Mouse.Position;
+                Vector2 mouseLoc = UWB_UI_Mouse.Position;
                 int selectorDeltaX = m_SelectorFreeMovement ? m_PrevDelta : (int)(mouseLoc.X - m_SelectorDrawArea.X - m_SelectorDrawArea.Width / 2f);
-                Point mousePoint = new Point((int)TELRILIA_UI_Mouse.Position.X, (int)TELRILIA_UI_Mouse.Position.Y);
-                if (!m_Disabled && TELRILIA_UI_Mouse.LeftMouseButtonDown &&
+                Point mousePoint = new Point((int)UWB_UI_Mouse.Position.X, (int)UWB_UI_Mouse.Position.Y);
+                if (!m_Disabled && UWB_UI_Mouse.LeftMouseButtonDown &&
                     m_Bounds.Contains(mousePoint) &&
                     Math.Abs(selectorDeltaX) <= m_SelectorDrawArea.Width / 2 &&
                     m_Value > m_MinValue && m_Value < m_MaxValue)

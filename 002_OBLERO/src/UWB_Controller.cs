@@ -5,33 +5,33 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace OBLERO
 {
-    public class TELRILIA_Controller
+    public class UWB_Controller
     {
-        private TELRILIA_GamePadStruct m_GamePad;
+        private UWB_GamePadStruct m_GamePad;
         private PlayerIndex m_PlayerIndex;
 
-        public TELRILIA_Controller(PlayerIndex playerIndex)
+        public UWB_Controller(PlayerIndex playerIndex)
         {
             m_PlayerIndex = playerIndex;
-            m_GamePad = new TELRILIA_GamePadStruct();
+            m_GamePad = new UWB_GamePadStruct();
         }
 
-        public TELRILIA_DPad DPad
+        public UWB_DPad DPad
         {
             get { return m_GamePad.Dpad; }
         }
 
-        public TELRILIA_GamePadThumbSticks ThumbSticks
+        public UWB_GamePadThumbSticks ThumbSticks
         {
             get { return m_GamePad.ThumbSticks; }
         }
 
-        public TELRILIA_Buttons Buttons
+        public UWB_Buttons Buttons
         {
             get { return m_GamePad.Buttons; }
         }
 
-        public TELRILIA_GamePadTriggers Triggers
+        public UWB_GamePadTriggers Triggers
         {
             get { return m_GamePad.Triggers; }
         }
@@ -109,19 +109,19 @@ namespace OBLERO
             }
         }
 
-        public struct TELRILIA_GamePadStruct
+        public struct UWB_GamePadStruct
         {
-            public TELRILIA_Buttons Buttons;
-            public TELRILIA_DPad Dpad;
-            public TELRILIA_GamePadThumbSticks ThumbSticks;
-            public TELRILIA_GamePadTriggers Triggers;
+            public UWB_Buttons Buttons;
+            public UWB_DPad Dpad;
+            public UWB_GamePadThumbSticks ThumbSticks;
+            public UWB_GamePadTriggers Triggers;
 
             public void SetVibration(float left, float right)
             {
             }
         }
 
-        public struct TELRILIA_Buttons
+        public struct UWB_Buttons
         {
             public ButtonState A;
             public ButtonState B;
@@ -135,7 +135,7 @@ namespace OBLERO
             public ButtonState Y;
         }
 
-        public struct TELRILIA_DPad
+        public struct UWB_DPad
         {
             public ButtonState Down;
             public ButtonState Left;
@@ -143,13 +143,13 @@ namespace OBLERO
             public ButtonState Up;
         }
 
-        public struct TELRILIA_GamePadThumbSticks
+        public struct UWB_GamePadThumbSticks
         {
             public Vector2 Left;
             public Vector2 Right;
         }
 
-        public struct TELRILIA_GamePadTriggers
+        public struct UWB_GamePadTriggers
         {
             public float Left;
             public float Right;

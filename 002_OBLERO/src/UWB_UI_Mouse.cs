@@ -7,12 +7,12 @@ using Microsoft.Xna.Framework.Input;
 
 namespace OBLERO
 {
-    public class TELRILIA_UI_Mouse : TELRILIA_UI_Element
+    public class UWB_UI_Mouse : UWB_UI_Element
     {
         private static readonly string CONTENT_MOUSE_PATH_NAME = "Images/MousePointer";
         private static Texture2D m_MouseImage;       // The img that is drawn
         private static Vector2 m_Position;                     // Mouse position
-        private static TELRILIA_UI_Container m_ParentContainer;
+        private static UWB_UI_Container m_ParentContainer;
         private static Rectangle m_DrawArea;             // Drawing area for the mouse obj
         private static Color m_Color;                            // Color of the mouse
         private static float m_Sensitivity;				// Sensitivity of the mouse (how far it moves relative to the hardware mouse)
@@ -24,7 +24,7 @@ namespace OBLERO
         private static Rectangle m_Bounds;
 
 
-        public static void Init(TELRILIA_UI_Container parentContainer, ContentManager content)
+        public static void Init(UWB_UI_Container parentContainer, ContentManager content)
         {
             // Load mouse icon
             m_MouseImage = content.Load<Texture2D>("..\\" + CONTENT_MOUSE_PATH_NAME);

@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace OBLERO
 {
-    public abstract class TELRILIA_UI_Element
+    public abstract class UWB_UI_Element
     {
         #region Data Members
 
@@ -21,7 +21,7 @@ namespace OBLERO
         /// <summary>
         /// list of listeners
         /// </summary>
-        protected List<TELRILIA_UI_Listener> m_Listeners = new List<TELRILIA_UI_Listener>();
+        protected List<UWB_UI_Listener> m_Listeners = new List<UWB_UI_Listener>();
 
         #endregion Data Members
         
@@ -54,7 +54,7 @@ namespace OBLERO
         /// Retrieve registered listeners for this element
         /// </summary>
         /// <returns></returns>
-        public virtual List<TELRILIA_UI_Listener> GetListeners()
+        public virtual List<UWB_UI_Listener> GetListeners()
         {
             return m_Listeners;
         }
@@ -71,7 +71,7 @@ namespace OBLERO
         /// Add a listener interface
         /// </summary>
         /// <param name="listener"></param>
-        public virtual void AddListener(TELRILIA_UI_Listener listener)
+        public virtual void AddListener(UWB_UI_Listener listener)
         {
             m_Listeners.Add(listener);
         }
@@ -80,7 +80,7 @@ namespace OBLERO
         /// Remove a listener
         /// </summary>
         /// <param name="listener"></param>
-        public virtual void RemoveListener(TELRILIA_UI_Listener listener)
+        public virtual void RemoveListener(UWB_UI_Listener listener)
         {
             m_Listeners.Remove(listener);
         }
@@ -123,7 +123,7 @@ namespace OBLERO
         /// </summary>
         protected virtual void ExecuteMouseOverListeners()
         {
-            foreach (TELRILIA_UI_Listener listener in m_Listeners)
+            foreach (UWB_UI_Listener listener in m_Listeners)
                 listener.MouseOver(this);
         }
         /// <summary>
@@ -132,11 +132,11 @@ namespace OBLERO
         protected virtual bool ExecuteMousePressedListeners()
         {
             bool flag = false;
-            TELRILIA_UI_Listener listener = null;
+            UWB_UI_Listener listener = null;
             int i = 0;
             while (i < m_Listeners.Count && !flag)
             {
-                listener = (TELRILIA_UI_Listener)m_Listeners[i++];
+                listener = (UWB_UI_Listener)m_Listeners[i++];
                 flag = listener.MousePressed(this);
             }
             return flag;
@@ -149,11 +149,11 @@ namespace OBLERO
         protected virtual bool ExecuteValueChangedListeners()
         {
             bool flag = false;
-            TELRILIA_UI_Listener listener = null;
+            UWB_UI_Listener listener = null;
             int i = 0;
             while (i < m_Listeners.Count && !flag)
             {
-                listener = (TELRILIA_UI_Listener)m_Listeners[i++];
+                listener = (UWB_UI_Listener)m_Listeners[i++];
                 flag = listener.ValueChanged(this);
             }
             return flag;
@@ -164,7 +164,7 @@ namespace OBLERO
         /// </summary>
         protected virtual void ExecuteCheckedChangeListeners()
         {
-            foreach (TELRILIA_UI_Listener listener in m_Listeners)
+            foreach (UWB_UI_Listener listener in m_Listeners)
                 listener.CheckedChange(this);
         }
 
@@ -173,7 +173,7 @@ namespace OBLERO
         /// </summary>
         protected virtual void ExecuteUpdateListeners()
         {
-            foreach (TELRILIA_UI_Listener listener in m_Listeners)
+            foreach (UWB_UI_Listener listener in m_Listeners)
                 listener.Update(this);
         }
 
@@ -182,18 +182,18 @@ namespace OBLERO
         /// </summary>
         protected virtual void ExecuteDrawListeners()
         {
-            foreach (TELRILIA_UI_Listener listener in m_Listeners)
+            foreach (UWB_UI_Listener listener in m_Listeners)
                 listener.Draw(this);
         }
 
         protected virtual bool ExecuteMouseDraggedListeners()
         {
             bool flag = false;
-            TELRILIA_UI_Listener listener = null;
+            UWB_UI_Listener listener = null;
             int i = 0;
             while (i < m_Listeners.Count && !flag)
             {
-                listener = (TELRILIA_UI_Listener)m_Listeners[i++];
+                listener = (UWB_UI_Listener)m_Listeners[i++];
                 flag = listener.MouseDragged(this);
             }
             return flag;
@@ -202,11 +202,11 @@ namespace OBLERO
         protected virtual bool ExecuteMouseReleasedListeners()
         {
             bool flag = false;
-            TELRILIA_UI_Listener listener = null;
+            UWB_UI_Listener listener = null;
             int i = 0;
             while (i < m_Listeners.Count && !flag)
             {
-                listener = (TELRILIA_UI_Listener)m_Listeners[i++];
+                listener = (UWB_UI_Listener)m_Listeners[i++];
                 flag = listener.MouseReleased(this);
             }
             return flag;
@@ -215,11 +215,11 @@ namespace OBLERO
         protected virtual bool ExecuteMouseMovedListeners()
         {
             bool flag = false; ;
-            TELRILIA_UI_Listener listener = null;
+            UWB_UI_Listener listener = null;
             int i = 0;
             while (i < m_Listeners.Count && !flag)
             {
-                listener = (TELRILIA_UI_Listener)m_Listeners[i++];
+                listener = (UWB_UI_Listener)m_Listeners[i++];
                 flag = listener.MouseMoved(this);
             }
             return flag;

@@ -5,23 +5,23 @@ using Microsoft.Xna.Framework;
 
 namespace OBLERO
 {
-    public class TELRILIA_UI_RadioButtonSet : TELRILIA_UI_Element
+    public class UWB_UI_RadioButtonSet : UWB_UI_Element
     {
         #region Data Members
         /// <summary>
         /// Radio button that is currently selected from set
         /// </summary>
-        private TELRILIA_UI_RadioButton m_CurrentlySelected;
+        private UWB_UI_RadioButton m_CurrentlySelected;
 
         /// <summary>
         /// set of radio buttons
         /// </summary>
-        private List<TELRILIA_UI_RadioButton> m_RadioButtons;
+        private List<UWB_UI_RadioButton> m_RadioButtons;
         #endregion Data Members
 
-        public TELRILIA_UI_RadioButtonSet()
+        public UWB_UI_RadioButtonSet()
         {
-            m_RadioButtons = new List<TELRILIA_UI_RadioButton>();
+            m_RadioButtons = new List<UWB_UI_RadioButton>();
             m_CurrentlySelected = null;
         }
 
@@ -29,13 +29,13 @@ namespace OBLERO
         /// Add a new radio button to set
         /// </summary>
         /// <param name="radioButton"></param>
-        public void AddRadioButton(TELRILIA_UI_RadioButton radioButton)
+        public void AddRadioButton(UWB_UI_RadioButton radioButton)
         {
             m_RadioButtons.Add(radioButton);
             m_Bounds = radioButton.GetBounds();
         }
 
-        public void RemoveRadioButton(TELRILIA_UI_RadioButton radioButton)
+        public void RemoveRadioButton(UWB_UI_RadioButton radioButton)
         {
             try
             {
@@ -49,17 +49,17 @@ namespace OBLERO
             }
         }
 
-        #region TELRILIA_UI_Element Members
+        #region UWB_UI_Element Members
 
         public override void SetHighlighted(Point mousePosition)
         {
-            foreach (TELRILIA_UI_RadioButton radioButton in m_RadioButtons)
+            foreach (UWB_UI_RadioButton radioButton in m_RadioButtons)
                 radioButton.SetHighlighted(mousePosition);
             base.SetHighlighted(mousePosition);
         }
 
 
-        public void SetSelectedRadioButton(TELRILIA_UI_RadioButton radioButton)
+        public void SetSelectedRadioButton(UWB_UI_RadioButton radioButton)
         {
             if (m_RadioButtons.Contains(radioButton))
             {
@@ -74,7 +74,7 @@ namespace OBLERO
         {
             // find the radio button with a matching text
             m_CurrentlySelected = null;
-            foreach (TELRILIA_UI_RadioButton radioButton in m_RadioButtons)
+            foreach (UWB_UI_RadioButton radioButton in m_RadioButtons)
             {
                 if (radioButton.Text.Equals(label))
                 {
@@ -88,7 +88,7 @@ namespace OBLERO
             }
         }
 
-        public TELRILIA_UI_RadioButton GetSelectedRadioButton()
+        public UWB_UI_RadioButton GetSelectedRadioButton()
         {
             return m_CurrentlySelected;
         }
@@ -96,7 +96,7 @@ namespace OBLERO
         public override void SetSelected(Point mousePosition)
         {
             // find the radio button that was clicked
-            foreach (TELRILIA_UI_RadioButton radioButton in m_RadioButtons)
+            foreach (UWB_UI_RadioButton radioButton in m_RadioButtons)
             {
                 if (radioButton.GetBounds().Contains(mousePosition))
                 {
@@ -114,9 +114,9 @@ namespace OBLERO
 
         public override void Draw(GraphicsDevice graphics, SpriteBatch spriteBatch)
         {
-            foreach (TELRILIA_UI_RadioButton radioButton in m_RadioButtons)
+            foreach (UWB_UI_RadioButton radioButton in m_RadioButtons)
                 radioButton.Draw(graphics, spriteBatch);
         }
-        #endregion TELRILIA_UI_Element Members
+        #endregion UWB_UI_Element Members
     }
 }

@@ -6,36 +6,36 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace OBLERO
 {
-    public class TELRILIA_UI_Container : TELRILIA_UI_Element
+    public class UWB_UI_Container : UWB_UI_Element
     {
         private Color m_ClearColor;
-        protected List<TELRILIA_UI_Item> m_Items;
+        protected List<UWB_UI_Item> m_Items;
         #region Data Members
         private bool m_ClearBackground;
         private Texture2D m_ClearTexture;   // white, tinted with the clear color
         #endregion Data Members
 
-        public TELRILIA_UI_Container(int x, int y, int width, int height, Color clearColor)
+        public UWB_UI_Container(int x, int y, int width, int height, Color clearColor)
         {
             this.m_Bounds = new Rectangle(x, y, width, height);
-            m_Items = new List<TELRILIA_UI_Item>();
+            m_Items = new List<UWB_UI_Item>();
             m_ClearColor = clearColor;
             m_ClearBackground = true;
         }
 
-        public void AddItem(TELRILIA_UI_Item item)
+        public void AddItem(UWB_UI_Item item)
         {
             m_Items.Add(item);
         }
 
-        public void AddItem(string name, TELRILIA_UI_Element item)
+        public void AddItem(string name, UWB_UI_Element item)
         {
-            m_Items.Add(new TELRILIA_UI_Item(name, item));
+            m_Items.Add(new UWB_UI_Item(name, item));
         }
 
-        public  TELRILIA_UI_Element GetItem(string name)
+        public  UWB_UI_Element GetItem(string name)
         {
-            foreach (TELRILIA_UI_Item item in m_Items)
+            foreach (UWB_UI_Item item in m_Items)
             {
                 if (item.Name == name)
                     return item.Item;
@@ -120,11 +120,11 @@ namespace OBLERO
             }
         }
 
-        #region TELRILIA_UI_Element Members
+        #region UWB_UI_Element Members
 
         public override void SetHighlighted(Point mousePosition)
         {
-            foreach (TELRILIA_UI_Item item in m_Items)
+            foreach (UWB_UI_Item item in m_Items)
                 item.Item.SetHighlighted(mousePosition);
             if (m_Bounds.Contains(mousePosition))
                 ExecuteMouseOverListeners();
@@ -134,14 +134,14 @@ namespace OBLERO
         {
             if (m_Bounds.Contains(mousePosition))
             {
-                foreach (TELRILIA_UI_Item item in m_Items)
+                foreach (UWB_UI_Item item in m_Items)
                     item.Item.SetSelected(mousePosition);
             }
         }
 
         public override void Update(GameTime gameTime)
         {
-            foreach (TELRILIA_UI_Item item in m_Items)
+            foreach (UWB_UI_Item item in m_Items)
                 item.Update(gameTime);
             ExecuteUpdateListeners();
         }
@@ -159,7 +159,7 @@ namespace OBLERO
                     }
                     spriteBatch.Draw(m_ClearTexture, this.m_Bounds, m_ClearColor);
                 }
-                foreach (TELRILIA_UI_Item  item in m_Items)
+                foreach (UWB_UI_Item  item in m_Items)
                     item.Draw(graphics, spriteBatch);
             }
             ExecuteDrawListeners();
@@ -170,11 +170,11 @@ namespace OBLERO
             if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
-                TELRILIA_UI_Item item = null;
+                UWB_UI_Item item = null;
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (TELRILIA_UI_Item)m_Items[i++];
+                    item = (UWB_UI_Item)m_Items[i++];
                     flag = item.Item.SetMouseDragged();
                 }
                 return flag || ExecuteMouseDraggedListeners();
@@ -187,11 +187,11 @@ namespace OBLERO
             if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
-                TELRILIA_UI_Item item = null;
+                UWB_UI_Item item = null;
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (TELRILIA_UI_Item)m_Items[i++];
+                    item = (UWB_UI_Item)m_Items[i++];
                     flag = item.Item.SetMousePressed();
                 }
                 return flag || ExecuteMousePressedListeners();
@@ -204,11 +204,11 @@ namespace OBLERO
             if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
-                TELRILIA_UI_Item item = null;
+                UWB_UI_Item item = null;
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (TELRILIA_UI_Item)m_Items[i++];
+                    item = (UWB_UI_Item)m_Items[i++];
                     flag = item.Item.SetMouseReleased();
                 }
                 return flag || ExecuteMouseReleasedListeners();
@@ -221,11 +221,11 @@ namespace OBLERO
             if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
-                TELRILIA_UI_Item item = null;
+                UWB_UI_Item item = null;
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (TELRILIA_UI_Item)m_Items[i++];
+                    item = (UWB_UI_Item)m_Items[i++];
                     flag = item.Item.SetMouseDragged();
                 }
                 return flag || ExecuteMouseDraggedListeners();
@@ -238,11 +238,11 @@ namespace OBLERO
             if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
-                TELRILIA_UI_Item item = null;
+                UWB_UI_Item item = null;
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (TELRILIA_UI_Item)m_Items[i++];
+                    item = (UWB_UI_Item)m_Items[i++];
                     flag = item.Item.SetMousePressed();
                 }
                 return flag || ExecuteMousePressedListeners();
@@ -256,11 +256,11 @@ namespace OBLERO
             if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
-                TELRILIA_UI_Item item = null;
+                UWB_UI_Item item = null;
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (TELRILIA_UI_Item)m_Items[i++];
+                    item = (UWB_UI_Item)m_Items[i++];
                     flag = item.Item.SetMouseReleased();
                 }
                 return flag || ExecuteMouseReleasedListeners();
@@ -273,29 +273,29 @@ namespace OBLERO
             if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
-                TELRILIA_UI_Item item = null;
+                UWB_UI_Item item = null;
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (TELRILIA_UI_Item)m_Items[i++];
+                    item = (UWB_UI_Item)m_Items[i++];
                     flag = item.Item.SetMouseMoved();
                 }
                 return flag || ExecuteMouseMovedListeners();
             }
             return false;
         }
-        #endregion TELRILIA_UI_Element Members
+        #endregion UWB_UI_Element Members
 
         protected internal virtual bool MiddleMouseButtonDown(Point mousePosition)
         {
             if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
-                TELRILIA_UI_Item item = null;
+                UWB_UI_Item item = null;
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (TELRILIA_UI_Item)m_Items[i++];
+                    item = (UWB_UI_Item)m_Items[i++];
                     flag = item.Item.SetMousePressed();
                 }
                 return flag || ExecuteMousePressedListeners();
@@ -308,11 +308,11 @@ namespace OBLERO
             if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
-                TELRILIA_UI_Item item = null;
+                UWB_UI_Item item = null;
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (TELRILIA_UI_Item)m_Items[i++];
+                    item = (UWB_UI_Item)m_Items[i++];
                     flag = item.Item.SetMouseReleased();
                 }
                 return flag || ExecuteMouseReleasedListeners();
@@ -325,11 +325,11 @@ namespace OBLERO
             if (m_Bounds.Contains(mousePosition))
             {
                 bool flag = false;
-                TELRILIA_UI_Item item = null;
+                UWB_UI_Item item = null;
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (TELRILIA_UI_Item)m_Items[i++];
+                    item = (UWB_UI_Item)m_Items[i++];
                     flag = item.Item.SetMouseDragged();
                 }
                 return flag || ExecuteMouseDraggedListeners();

@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace OBLERO
 {
-    public class TELRILIA_UI_RadioButton : TELRILIA_UI_CheckBox
+    public class UWB_UI_RadioButton : UWB_UI_CheckBox
     {
 
         private static readonly string CONTENT_RADIOBUTTON_PATH_NAME = "Images/RadioButton";
@@ -15,22 +15,22 @@ namespace OBLERO
 
         private static Texture2D RADIOBOX_IMAGE;   // The sprite image used when the button is "released" and unchecked
 
-        public TELRILIA_UI_RadioButton(TELRILIA_UI_Container container, SpriteFont font) : base(container, font)
+        public UWB_UI_RadioButton(UWB_UI_Container container, SpriteFont font) : base(container, font)
         {
             Initialize(string.Empty, Vector2.Zero, container, font);
         }
 
-        public TELRILIA_UI_RadioButton(string label, TELRILIA_UI_Container container, SpriteFont font) : base(label, container, font)
+        public UWB_UI_RadioButton(string label, UWB_UI_Container container, SpriteFont font) : base(label, container, font)
         {
             Initialize(label, Vector2.Zero, container, font);
         }
 
-        public TELRILIA_UI_RadioButton(string label, Vector2 position, TELRILIA_UI_Container container, SpriteFont font) : base(label, position, container, font)
+        public UWB_UI_RadioButton(string label, Vector2 position, UWB_UI_Container container, SpriteFont font) : base(label, position, container, font)
         {
             Initialize(label, position, container, font);
         }
 
-        private void Initialize(string label, Vector2 position, TELRILIA_UI_Container container, SpriteFont font)
+        private void Initialize(string label, Vector2 position, UWB_UI_Container container, SpriteFont font)
         {
             m_DrawArea = new Rectangle((int)position.X + m_Container.X, (int)position.Y + m_Container.Y, RADIOBUTTON_WIDTH, RADIOBUTTON_HEIGHT);
             m_Bounds = new Rectangle((int)position.X + m_Container.X, (int)position.Y + m_Container.Y, RADIOBUTTON_WIDTH + RADIOBUTTON_TO_LABEL_SPACING + (int)font.MeasureString(label).X, getHeight());

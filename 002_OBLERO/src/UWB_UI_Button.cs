@@ -10,7 +10,7 @@ namespace OBLERO
     /// <summary>
     /// Represents a simple GUI button.
     /// </summary>
-    public class TELRILIA_UI_Button : TELRILIA_UI_Element
+    public class UWB_UI_Button : UWB_UI_Element
     {
         #region Member Variables
         
@@ -62,12 +62,12 @@ namespace OBLERO
         /// <summary>
         /// This button's container
         /// </summary>
-        private TELRILIA_UI_Container m_Container;
+        private UWB_UI_Container m_Container;
 
         /// <summary>
         /// The button's label
         /// </summary>
-        private TELRILIA_UI_Label m_Label;
+        private UWB_UI_Label m_Label;
 
         #endregion Member Variables
 
@@ -80,7 +80,7 @@ namespace OBLERO
         /// <param name="label"></param>
         /// <param name="upperRight"></param>
         /// <param name="gui"></param>
-        public TELRILIA_UI_Button(string label, Vector2 upperRight, TELRILIA_UI_GUI gui) : this(label, upperRight, gui.GetBaseContainer(), TELRILIA_UI_GUI.SmallFont) 
+        public UWB_UI_Button(string label, Vector2 upperRight, UWB_UI_GUI gui) : this(label, upperRight, gui.GetBaseContainer(), UWB_UI_GUI.SmallFont) 
         {
         }
 
@@ -92,7 +92,7 @@ namespace OBLERO
         /// <param name="upperRight">The position this instance is to be placed in e.g., the upper right hand corner.</param>
         /// <param name="label">The label for this instance of a button.</param>
         /// <param name="font">Shape and color of the label to be displayed.</param>
-        public TELRILIA_UI_Button(string label, Vector2 upperRight, TELRILIA_UI_Container container, SpriteFont font)
+        public UWB_UI_Button(string label, Vector2 upperRight, UWB_UI_Container container, SpriteFont font)
         {
             Initialize(label, upperRight, container, font);
         }
@@ -104,7 +104,7 @@ namespace OBLERO
         /// <param name="position">The screen position the button is to be placed in.</param>
         /// <param name="container">The container to manage the button.</param>
         /// <param name="font">Font to be used by the button's label.</param>
-        private void Initialize(string label, Vector2 position, TELRILIA_UI_Container container, SpriteFont font)
+        private void Initialize(string label, Vector2 position, UWB_UI_Container container, SpriteFont font)
         {
             // The starting state of mouse movement input is not being pressed on the GUI element
             m_MouseLeftClickOldState = false;
@@ -131,7 +131,7 @@ namespace OBLERO
             m_DisplayBounds = m_DrawArea;
 
             // The label to be shown in the middle of the button
-            m_Label = new TELRILIA_UI_Label(label, container, font);
+            m_Label = new UWB_UI_Label(label, container, font);
 
             // Figure out where to position the label in the center of the button
             m_Label.SetPosition(getFontPosition());
@@ -236,7 +236,7 @@ namespace OBLERO
         /// <param name="mousePosition">The current X,Y position of the mouse.</param>
         public override void SetHighlighted(Point mousePosition)
         {
-            if(!TELRILIA_UI_Mouse.LeftMouseButtonDown)
+            if(!UWB_UI_Mouse.LeftMouseButtonDown)
             {
                 m_Highlighted = (!m_Disabled && m_DisplayBounds.Contains(mousePosition));
                 if (m_Highlighted)
@@ -250,8 +250,8 @@ namespace OBLERO
         public override bool SetMousePressed()
         {
 
-            Point mousePosition = new Point((int)(TELRILIA_UI_Mouse.Position.X), (int)(TELRILIA_UI_Mouse.Position.Y));
-            bool bPressed = (!m_Disabled && m_DisplayBounds.Contains(mousePosition) && (TELRILIA_UI_Mouse.LeftMouseButtonDown));
+            Point mousePosition = new Point((int)(UWB_UI_Mouse.Position.X), (int)(UWB_UI_Mouse.Position.Y));
+            bool bPressed = (!m_Disabled && m_DisplayBounds.Contains(mousePosition) && (UWB_UI_Mouse.LeftMouseButtonDown));
             
             // Let the rendering code know, the button is pressed and the state was saved
             m_Pressed = bPressed;
@@ -274,7 +274,7 @@ namespace OBLERO
             // If the user is 'slide clicking' make sure the button continue to render as such to reflect state menu state
             if (m_MouseLeftClickOldState)
             {
-                Point mousePosition = new Point((int)(TELRILIA_UI_Mouse.Position.X), (int)(TELRILIA_UI_Mouse.Position.Y));
+                Point mousePosition = new Point((int)(UWB_UI_Mouse.Position.X), (int)(UWB_UI_Mouse.Position.Y));
                 m_Pressed = (m_DisplayBounds.Contains(mousePosition));
                 m_Label.SetPosition(getFontPosition());
                 if (m_Pressed)
@@ -291,7 +291,7 @@ namespace OBLERO
         {
 
             // Execute release event listeners for this instance of button
-            Point mousePosition = new Point((int)(TELRILIA_UI_Mouse.Position.X), (int)(TELRILIA_UI_Mouse.Position.Y));
+            Point mousePosition = new Point((int)(UWB_UI_Mouse.Position.X), (int)(UWB_UI_Mouse.Position.Y));
             if (m_DisplayBounds.Contains(mousePosition) && m_Pressed)
             {
                 ExecuteMouseReleasedListeners();

@@ -11,7 +11,7 @@ namespace OBLERO
     /// <summary>
     /// This class represents the tree node widget object for the GUI.
     /// </summary>
-    public class TELRILIA_UI_TreeViewNode
+    public class UWB_UI_TreeViewNode
     {
         #region Member Variables
 
@@ -34,7 +34,7 @@ namespace OBLERO
         /// <summary>
         /// Keep all the child nodes of a given tree view node in order to traverse and draw the tree.
         /// </summary>
-        private List<TELRILIA_UI_TreeViewNode> m_Children;
+        private List<UWB_UI_TreeViewNode> m_Children;
 
 		/// <summary>
 		/// The unique identifier for this tree view node.
@@ -44,7 +44,7 @@ namespace OBLERO
 		/// <summary>
 		/// The text label for the tree node.
 		/// </summary>
-        private TELRILIA_UI_Label m_Label;
+        private UWB_UI_Label m_Label;
 
 		/// <summary>
 		/// Flag stating if the node is collapsed in the view.
@@ -79,7 +79,7 @@ namespace OBLERO
         /// <summary>
         ///  The container that holds the node.
         /// </summary>
-        private TELRILIA_UI_Container m_Container;
+        private UWB_UI_Container m_Container;
 
         /// <summary>
         /// This is a flag that is used to indicate if this node is selected.
@@ -102,14 +102,14 @@ namespace OBLERO
 		/// <param name="value">The value of the node's data should it need a reference to the underlying data structure.</param>
 		/// <param name="spriteFont">The spriteFont used when rendering the tree's text</param>
 		/// <param name="container">The container that maintains the treenodes maintained by the container.</param>
-        public TELRILIA_UI_TreeViewNode(string key, object value, SpriteFont spriteFont, TELRILIA_UI_Container container)
+        public UWB_UI_TreeViewNode(string key, object value, SpriteFont spriteFont, UWB_UI_Container container)
         {
             m_SourceImageRect = new Rectangle(0, 0, TREE_VIEW_WIDTH, TREE_VIEW_HEIGHT);
             m_DrawArea = new Rectangle(0, 0, TREE_VIEW_WIDTH, TREE_VIEW_HEIGHT);
-            m_Children = new List<TELRILIA_UI_TreeViewNode>();
+            m_Children = new List<UWB_UI_TreeViewNode>();
             m_Key = key;
             m_Value = value;
-            m_Label = new TELRILIA_UI_Label(key, container, spriteFont);
+            m_Label = new UWB_UI_Label(key, container, spriteFont);
 			m_VerticalTextSpacing  = 3;
 			m_ChildrenHorizontalOffset = 10;
 			m_CollaspImageToLabelSpacing = 5;
@@ -151,7 +151,7 @@ namespace OBLERO
         /// <summary>
         /// This represents the label object that the tree node is associated with.
         /// </summary>
-        public TELRILIA_UI_Label Label
+        public UWB_UI_Label Label
         {
             get { return m_Label;  }
             set { m_Label = value; }
@@ -238,7 +238,7 @@ namespace OBLERO
         /// <param name="spriteFont">The text form used to display the node.</param>
 		public void AddChild(string key, object value, SpriteFont spriteFont)
         {
-            TELRILIA_UI_TreeViewNode node = new TELRILIA_UI_TreeViewNode(key, value, spriteFont, m_Container);
+            UWB_UI_TreeViewNode node = new UWB_UI_TreeViewNode(key, value, spriteFont, m_Container);
 			m_ChildrenHeight += node.getHeight();
             m_Children.Add(node);
         }
@@ -246,10 +246,10 @@ namespace OBLERO
 		/// <summary>
 		/// Adds a child to the tree view node.
 		/// </summary>
-		/// <param name="node">A <see cref="TELRILIA_UI_TreeViewNode"/>
+		/// <param name="node">A <see cref="UWB_UI_TreeViewNode"/>
 		/// The node to be appended to the current node as a child.
 		/// </param>
-		public void AddChild(TELRILIA_UI_TreeViewNode node)
+		public void AddChild(UWB_UI_TreeViewNode node)
 		{
 			m_ChildrenHeight += node.getHeight();
 			m_Children.Add(node);
@@ -258,10 +258,10 @@ namespace OBLERO
 		/// <summary>
 		/// Remove a child from a tree view node.
 		/// </summary>
-		/// <param name="node">A <see cref="TELRILIA_UI_TreeViewNode"/>
+		/// <param name="node">A <see cref="UWB_UI_TreeViewNode"/>
 		/// The node to remove from being a child.
 		/// </param>
-		public void RemoveChild(TELRILIA_UI_TreeViewNode node)
+		public void RemoveChild(UWB_UI_TreeViewNode node)
 		{
 			m_Children.Remove(node);
 		}
@@ -288,7 +288,7 @@ namespace OBLERO
         /// This method gets a handle to the list of the node's children.
         /// </summary>
         /// <returns>The child node list handle.</returns>
-		public List<TELRILIA_UI_TreeViewNode> GetChildren()
+		public List<UWB_UI_TreeViewNode> GetChildren()
 		{
 			return m_Children;
 		}
@@ -307,13 +307,13 @@ namespace OBLERO
         /// </summary>
         /// <param name="key">Unique identifier for the child node being requested.</param>
         /// <returns>The node with the key requested in the tree or null.</returns>
-        public TELRILIA_UI_TreeViewNode GetChild(string key)
+        public UWB_UI_TreeViewNode GetChild(string key)
         {
-            foreach (TELRILIA_UI_TreeViewNode node in m_Children)
+            foreach (UWB_UI_TreeViewNode node in m_Children)
             {
                 if (node.Key == key)
                     return node;
-                TELRILIA_UI_TreeViewNode foundNode = node.GetChild(key);
+                UWB_UI_TreeViewNode foundNode = node.GetChild(key);
                 if (foundNode != null)
                     return foundNode;
             }
@@ -335,7 +335,7 @@ namespace OBLERO
         /// </summary>
         /// <param name="node">The node/treeview object being queried for.</param>
         /// <returns>True if the object is in the child list.</returns>
-        public bool Contains(TELRILIA_UI_TreeViewNode node)
+        public bool Contains(UWB_UI_TreeViewNode node)
         {
             return m_Children.Contains(node);
         }
@@ -345,9 +345,9 @@ namespace OBLERO
         /// </summary>
         /// <param name="key">The unique identifier of the node being queries in the tree.</param>
         /// <returns>The node in the tree or null.</returns>
-		public TELRILIA_UI_TreeViewNode SetSelectedNode(string key)
+		public UWB_UI_TreeViewNode SetSelectedNode(string key)
 		{
-			TELRILIA_UI_TreeViewNode foundNode = null;
+			UWB_UI_TreeViewNode foundNode = null;
 			if(key.Equals(m_Key))
 			{
 				IsSelected = true;
@@ -357,9 +357,9 @@ namespace OBLERO
 			{
 				IsSelected = false;
 			}
-			foreach(TELRILIA_UI_TreeViewNode node in m_Children)
+			foreach(UWB_UI_TreeViewNode node in m_Children)
 			{
-				TELRILIA_UI_TreeViewNode childNode = node.SetSelectedNode(key);
+				UWB_UI_TreeViewNode childNode = node.SetSelectedNode(key);
 				if(childNode != null)
 				{
 					foundNode = childNode;
@@ -374,7 +374,7 @@ namespace OBLERO
         /// </summary>
         /// <param name="mousePosition">The cursor's position.</param>
         /// <returns>The node that was clicked inside and set to selected or null.</returns>
-        public TELRILIA_UI_TreeViewNode SetSelected(Point mousePosition)
+        public UWB_UI_TreeViewNode SetSelected(Point mousePosition)
 		{
 			// If we clicked the expand/collapse label
 			if(m_DrawArea.Contains(mousePosition))
@@ -391,9 +391,9 @@ namespace OBLERO
 			{
 				if(!m_IsCollapsed)
 				{
-					foreach(TELRILIA_UI_TreeViewNode childNode in m_Children)
+					foreach(UWB_UI_TreeViewNode childNode in m_Children)
 					{
-						TELRILIA_UI_TreeViewNode node = childNode.SetSelected(mousePosition);
+						UWB_UI_TreeViewNode node = childNode.SetSelected(mousePosition);
 						if(node != null) return node;
 					}
 				}
@@ -414,7 +414,7 @@ namespace OBLERO
 			pos.Y += spacing;
 			if (!m_IsCollapsed)
             {
-				foreach(TELRILIA_UI_TreeViewNode node in m_Children)
+				foreach(UWB_UI_TreeViewNode node in m_Children)
 				{
 					node.Update(ref pos);
 				}
@@ -434,7 +434,7 @@ namespace OBLERO
 				if(!m_IsCollapsed)
 				{
 					
-					foreach(TELRILIA_UI_TreeViewNode node in m_Children)
+					foreach(UWB_UI_TreeViewNode node in m_Children)
 					{
 						node.Draw(graphics, spriteBatch);
 					}

@@ -3,12 +3,12 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace OBLERO
 {
-    public class TELRILIA_UI_Item
+    public class UWB_UI_Item
     {
         private string m_Name;
-        private TELRILIA_UI_Element m_Item;
+        private UWB_UI_Element m_Item;
 
-        public TELRILIA_UI_Item(string name, TELRILIA_UI_Element item)
+        public UWB_UI_Item(string name, UWB_UI_Element item)
         {
             m_Name = name;
             m_Item = item;
@@ -20,7 +20,7 @@ namespace OBLERO
             set { m_Name = value; }
         }
 
-        public TELRILIA_UI_Element Item
+        public UWB_UI_Element Item
         {
             get { return m_Item; }
             set { m_Item = value; }

@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace OBLERO
 {
-    public class TELRILIA_UI_CheckBox : TELRILIA_UI_Element
+    public class UWB_UI_CheckBox : UWB_UI_Element
     {
         private static readonly string CONTENT_CHECKBOX_PATH_NAME = "Images/CheckBox";
 
@@ -19,25 +19,25 @@ namespace OBLERO
         protected bool m_Highlighted;                      // Is the mouse over the object?
         protected Rectangle m_SourceImageRect, m_DrawArea; // Area of the image for the object and drawing area
         protected Color m_TintColor;                       // Color of the object image
-        protected TELRILIA_UI_Container m_Container;           // The parent container
-        protected TELRILIA_UI_Label m_Label;
+        protected UWB_UI_Container m_Container;           // The parent container
+        protected UWB_UI_Label m_Label;
 
-        public TELRILIA_UI_CheckBox(TELRILIA_UI_Container container, SpriteFont font)
+        public UWB_UI_CheckBox(UWB_UI_Container container, SpriteFont font)
         {
             Initialize(string.Empty, Vector2.Zero, container, font);
         }
 
-        public TELRILIA_UI_CheckBox(string label, TELRILIA_UI_Container container, SpriteFont font)
+        public UWB_UI_CheckBox(string label, UWB_UI_Container container, SpriteFont font)
         {
             Initialize(label, Vector2.Zero, container, font);
         }
 
-        public TELRILIA_UI_CheckBox(string label, Vector2 position, TELRILIA_UI_Container container, SpriteFont font)
+        public UWB_UI_CheckBox(string label, Vector2 position, UWB_UI_Container container, SpriteFont font)
         {
             Initialize(label, position, container, font);
         }
 
-        private void Initialize(string label, Vector2 position, TELRILIA_UI_Container container, SpriteFont font)
+        private void Initialize(string label, Vector2 position, UWB_UI_Container container, SpriteFont font)
         {
             m_Selected = false;
             m_Highlighted = false;
@@ -45,7 +45,7 @@ namespace OBLERO
             m_Container = container;
             m_SourceImageRect = new Rectangle(0, 0, CHECKBOX_WIDTH, CHECKBOX_HEIGHT);
             m_DrawArea = new Rectangle((int)position.X + m_Container.X, (int)position.Y + m_Container.Y, CHECKBOX_WIDTH, CHECKBOX_HEIGHT);
-            m_Label = new TELRILIA_UI_Label(label, Vector2.Zero, Color.Black, container, font);
+            m_Label = new UWB_UI_Label(label, Vector2.Zero, Color.Black, container, font);
             m_Label.SetPosition(getFontPosition());
             m_Bounds = new Rectangle((int)position.X + m_Container.X, (int)position.Y + m_Container.Y, CHECKBOX_WIDTH + CHECKBOX_TO_LABEL_SPACING + (int)font.MeasureString(label).X, getHeight());
         }

@@ -3,32 +3,32 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace OBLERO
 {
-    public class TELRILIA_UI_TreeView : TELRILIA_UI_Element
+    public class UWB_UI_TreeView : UWB_UI_Element
     {
         #region Data Members
 
-        private TELRILIA_UI_TreeViewNode m_Root;
-        private TELRILIA_UI_Container m_Container;
+        private UWB_UI_TreeViewNode m_Root;
+        private UWB_UI_Container m_Container;
         private SpriteFont m_SpriteFont;
         private Vector2 m_Position;
-        private TELRILIA_UI_TreeViewNode m_CurrentNode;
+        private UWB_UI_TreeViewNode m_CurrentNode;
 
         #endregion Data Members
 
-        public TELRILIA_UI_TreeView(
+        public UWB_UI_TreeView(
             string key,
             object value,
-            TELRILIA_UI_Container container,
+            UWB_UI_Container container,
             SpriteFont spriteFont)
         {
-            m_Root = new TELRILIA_UI_TreeViewNode(key, value, spriteFont, container);
+            m_Root = new UWB_UI_TreeViewNode(key, value, spriteFont, container);
             m_Container = container;
             m_SpriteFont = spriteFont;
             m_Position = new Vector2();
             m_CurrentNode = null;
         }
 
-        public TELRILIA_UI_TreeViewNode GetCurrentSelectedNode()
+        public UWB_UI_TreeViewNode GetCurrentSelectedNode()
         {
             return m_CurrentNode;
         }
@@ -46,7 +46,7 @@ namespace OBLERO
             set { m_Position = value; }
         }
 
-        public TELRILIA_UI_Container Container
+        public UWB_UI_Container Container
         {
             get { return m_Container; }
             set { m_Container = value; }
@@ -58,38 +58,38 @@ namespace OBLERO
             set { m_SpriteFont = value; }
         }
 
-        public void AddChild(TELRILIA_UI_TreeViewNode node)
+        public void AddChild(UWB_UI_TreeViewNode node)
         {
             m_Root.AddChild(node);
         }
 
         public void AddChild(string key, object value)
         {
-            m_Root.AddChild(new TELRILIA_UI_TreeViewNode(key, value, m_SpriteFont, m_Container));
+            m_Root.AddChild(new UWB_UI_TreeViewNode(key, value, m_SpriteFont, m_Container));
         }
 
         public void AddChild(string parent, string key, object value)
         {
-            TELRILIA_UI_TreeViewNode node = GetChild(parent);
+            UWB_UI_TreeViewNode node = GetChild(parent);
             if (node != null)
                 node.AddChild(key, value, m_SpriteFont);
         }
 
-        public TELRILIA_UI_TreeViewNode GetChild(string key)
+        public UWB_UI_TreeViewNode GetChild(string key)
         {
             return m_Root.GetChild(key);
         }
 
-        public TELRILIA_UI_TreeViewNode GetRoot()
+        public UWB_UI_TreeViewNode GetRoot()
         {
             return m_Root;
         }
 
-        #region TELRILIA_UI_Element Members
+        #region UWB_UI_Element Members
 
         public void SetSelectedNode(string key)
         {
-            TELRILIA_UI_TreeViewNode node = m_Root.SetSelectedNode(key);
+            UWB_UI_TreeViewNode node = m_Root.SetSelectedNode(key);
             if (node != null && m_CurrentNode != node)
             {
                 m_CurrentNode = node;
@@ -100,7 +100,7 @@ namespace OBLERO
 
         public override void SetSelected(Point mousePosition)
         {
-            TELRILIA_UI_TreeViewNode node = m_Root.SetSelected(mousePosition);
+            UWB_UI_TreeViewNode node = m_Root.SetSelected(mousePosition);
             if (node != null && m_CurrentNode != node)
             {
                 if (m_CurrentNode != null)
@@ -123,6 +123,6 @@ namespace OBLERO
             m_Root.Draw(graphics, spriteBatch);
             ExecuteDrawListeners();
         }
-        #endregion TELRILIA_UI_Element Members
+        #endregion UWB_UI_Element Members
     }
 }
