@@ -174,7 +174,7 @@ namespace OBLERO
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (UWB_UI_Item)m_Items[i++];
+                    item = m_Items[i++];
                     flag = item.Item.SetMouseDragged();
                 }
                 return flag || ExecuteMouseDraggedListeners();
@@ -191,7 +191,7 @@ namespace OBLERO
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (UWB_UI_Item)m_Items[i++];
+                    item = m_Items[i++];
                     flag = item.Item.SetMousePressed();
                 }
                 return flag || ExecuteMousePressedListeners();
@@ -208,7 +208,7 @@ namespace OBLERO
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (UWB_UI_Item)m_Items[i++];
+                    item = m_Items[i++];
                     flag = item.Item.SetMouseReleased();
                 }
                 return flag || ExecuteMouseReleasedListeners();
@@ -225,7 +225,7 @@ namespace OBLERO
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (UWB_UI_Item)m_Items[i++];
+                    item = m_Items[i++];
                     flag = item.Item.SetMouseDragged();
                 }
                 return flag || ExecuteMouseDraggedListeners();
@@ -242,7 +242,7 @@ namespace OBLERO
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (UWB_UI_Item)m_Items[i++];
+                    item = m_Items[i++];
                     flag = item.Item.SetMousePressed();
                 }
                 return flag || ExecuteMousePressedListeners();
@@ -260,7 +260,7 @@ namespace OBLERO
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (UWB_UI_Item)m_Items[i++];
+                    item = m_Items[i++];
                     flag = item.Item.SetMouseReleased();
                 }
                 return flag || ExecuteMouseReleasedListeners();
@@ -277,7 +277,7 @@ namespace OBLERO
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (UWB_UI_Item)m_Items[i++];
+                    item = m_Items[i++];
                     flag = item.Item.SetMouseMoved();
                 }
                 return flag || ExecuteMouseMovedListeners();
@@ -295,7 +295,7 @@ namespace OBLERO
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (UWB_UI_Item)m_Items[i++];
+                    item = m_Items[i++];
                     flag = item.Item.SetMousePressed();
                 }
                 return flag || ExecuteMousePressedListeners();
@@ -312,7 +312,7 @@ namespace OBLERO
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (UWB_UI_Item)m_Items[i++];
+                    item = m_Items[i++];
                     flag = item.Item.SetMouseReleased();
                 }
                 return flag || ExecuteMouseReleasedListeners();
@@ -329,7 +329,7 @@ namespace OBLERO
                 int i = 0;
                 while (i < m_Items.Count && !flag)
                 {
-                    item = (UWB_UI_Item)m_Items[i++];
+                    item = m_Items[i++];
                     flag = item.Item.SetMouseDragged();
                 }
                 return flag || ExecuteMouseDraggedListeners();

@@ -136,7 +136,7 @@ namespace OBLERO
             int i = 0;
             while (i < m_Listeners.Count && !flag)
             {
-                listener = (UWB_UI_Listener)m_Listeners[i++];
+                listener = m_Listeners[i++];
                 flag = listener.MousePressed(this);
             }
             return flag;
@@ -153,7 +153,7 @@ namespace OBLERO
             int i = 0;
             while (i < m_Listeners.Count && !flag)
             {
-                listener = (UWB_UI_Listener)m_Listeners[i++];
+                listener = m_Listeners[i++];
                 flag = listener.ValueChanged(this);
             }
             return flag;
@@ -193,7 +193,7 @@ namespace OBLERO
             int i = 0;
             while (i < m_Listeners.Count && !flag)
             {
-                listener = (UWB_UI_Listener)m_Listeners[i++];
+                listener = m_Listeners[i++];
                 flag = listener.MouseDragged(this);
             }
             return flag;
@@ -206,7 +206,7 @@ namespace OBLERO
             int i = 0;
             while (i < m_Listeners.Count && !flag)
             {
-                listener = (UWB_UI_Listener)m_Listeners[i++];
+                listener = m_Listeners[i++];
                 flag = listener.MouseReleased(this);
             }
             return flag;
@@ -214,12 +214,12 @@ namespace OBLERO
 
         protected virtual bool ExecuteMouseMovedListeners()
         {
-            bool flag = false; ;
+            bool flag = false;
             UWB_UI_Listener listener = null;
             int i = 0;
             while (i < m_Listeners.Count && !flag)
             {
-                listener = (UWB_UI_Listener)m_Listeners[i++];
+                listener = m_Listeners[i++];
                 flag = listener.MouseMoved(this);
             }
             return flag;
