@@ -145,7 +145,7 @@ namespace FinalProject
 			//create the coins
 			for(int j = 0; j < MAX_COINS_IN_LEVEL; j++)
 			{
-				Vector3 vCoinPos = new Vector3((float)rand.Next((int)terrainBounds.getMin().X, (int)terrainBounds.getMax().X), 0.0f, (float)rand.Next((int)terrainBounds.getMin().Z, (int)terrainBounds.getMax().Z));
+				Vector3 vCoinPos = new Vector3(rand.Next((int)terrainBounds.getMin().X, (int)terrainBounds.getMax().X), 0.0f, rand.Next((int)terrainBounds.getMin().Z, (int)terrainBounds.getMax().Z));
 				m_Coins.Add(new Coin(heightMapInfo, manager, vCoinPos));
 			}
 			
@@ -815,7 +815,7 @@ namespace FinalProject
 			coins = 0;
 			for(int j = 0; j < MAX_COINS_IN_LEVEL; j++)
 			{
-				Vector3 vCoinPos = new Vector3((float)rand.Next((int)terrainBounds.getMin().X,(int)terrainBounds.getMax().X), 0.0f, (float)rand.Next((int)terrainBounds.getMin().Z, (int)terrainBounds.getMax().Z));
+				Vector3 vCoinPos = new Vector3(rand.Next((int)terrainBounds.getMin().X,(int)terrainBounds.getMax().X), 0.0f, rand.Next((int)terrainBounds.getMin().Z, (int)terrainBounds.getMax().Z));
 				m_Coins.Add(new Coin(heightMapInfo, manager, vCoinPos));
 			}
 			reset = true;
@@ -975,7 +975,7 @@ namespace FinalProject
 			}
 			
 			if(m_Coins.Count < MAX_COINS_IN_LEVEL) {
-				Vector3 vCoinPos = new Vector3((float)rand.Next((int)terrainBounds.getMin().X,(int)terrainBounds.getMax().X), 0.0f, (float)rand.Next((int)terrainBounds.getMin().Z, (int)terrainBounds.getMax().Z));
+				Vector3 vCoinPos = new Vector3(rand.Next((int)terrainBounds.getMin().X,(int)terrainBounds.getMax().X), 0.0f, rand.Next((int)terrainBounds.getMin().Z, (int)terrainBounds.getMax().Z));
 				m_Coins.Add(new Coin(heightMapInfo, manager, vCoinPos));
 			}
 			

@@ -201,7 +201,7 @@ namespace OBLERO
 			float labelOffsetY;
 			if(m_Label.Font.LineSpacing > TREE_VIEW_HEIGHT)
 			{
-				m_DrawArea.Y = (int)(m_Position.Y) + ((int)(m_Label.Font.LineSpacing) - TREE_VIEW_HEIGHT)/2 + m_Container.Y;
+				m_DrawArea.Y = (int)(m_Position.Y) + (m_Label.Font.LineSpacing - TREE_VIEW_HEIGHT)/2 + m_Container.Y;
 				labelOffsetY = m_Position.Y;
 			}
 			else
@@ -272,7 +272,7 @@ namespace OBLERO
 		/// <returns>The height of the node.</returns>
 		private float getHeight()
 		{
-			return Math.Max((int)m_Label.Font.LineSpacing, m_DrawArea.Height);
+			return Math.Max(m_Label.Font.LineSpacing, m_DrawArea.Height);
 		}
 
         /// <summary>

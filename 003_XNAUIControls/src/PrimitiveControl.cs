@@ -272,7 +272,7 @@ namespace XNA_UI_Controls
 
         private UWB_SceneNode CurrentNode
         {
-            get{ return (UWB_SceneNode)(((UWB_UI_TreeViewNode)m_Root.GetCurrentSelectedNode()).Value); }
+            get{ return (UWB_SceneNode)m_Root.GetCurrentSelectedNode().Value; }
         }
     }
 }

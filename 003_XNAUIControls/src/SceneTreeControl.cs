@@ -43,7 +43,7 @@ namespace XNA_UI_Controls
         * Point upperRight, UWB_SceneNode root, UWB_UI_Container container, int height
         * */
         internal SceneTreeControl( Point upperRight, UWB_SceneNode root, UWB_UI_Container container, int height )
-            :base( (int)upperRight.X, (int)upperRight.Y, width, height, Color.Azure )
+            :base( upperRight.X, upperRight.Y, width, height, Color.Azure )
         {
             this.height = height;
             m_XformInfoControl = null;

@@ -48,7 +48,7 @@ namespace XNA_UI_Controls {
         /// <param name="xform"></param>
         /// <param name="gui"></param>
         public XformInfoControl(Point upperRight, UWB_XNALib.UWB_XFormInfo xform, UWB_UI_GUI gui) :
-            this(upperRight, xform, (UWB_UI_Container)gui.GetBaseContainer()){}
+            this(upperRight, xform, gui.GetBaseContainer()){}
         /// <summary>
         /// Want to control xforms associated with nodes in the TreeView.  Need to add this container to the supplied GUI/Container.
         /// </summary>
@@ -56,7 +56,7 @@ namespace XNA_UI_Controls {
         /// <param name="root"></param>
         /// <param name="gui"></param>
         public XformInfoControl(Point upperRight, UWB_UI_TreeView root, UWB_UI_GUI gui) :
-            this(upperRight, root, (UWB_UI_Container)gui.GetBaseContainer()) {}
+            this(upperRight, root, gui.GetBaseContainer()) {}
         /// <summary>
         /// Want to control the xforms associated with objects in the list.  Need to add this container to the supplied GUI/Container.
         /// </summary>
@@ -64,7 +64,7 @@ namespace XNA_UI_Controls {
         /// <param name="xformList"></param>
         /// <param name="gui"></param>
         public XformInfoControl(Point upperRight, List<UWB_XNALib.UWB_XFormInfo> xformList, UWB_UI_GUI gui) :
-            this(upperRight, xformList, (UWB_UI_Container)gui.GetBaseContainer()) {}
+            this(upperRight, xformList, gui.GetBaseContainer()) {}
         /// <summary>
         /// Want to control a single xform.  Container set by caller includes the necessary container management.
         /// </summary>
@@ -288,7 +288,7 @@ namespace XNA_UI_Controls {
             }
         }
         internal string CurrentRadioButton {
-            get { return ((UWB_UI_CheckBox)m_controlsRadioSet.GetSelectedRadioButton()).Text; }
+            get { return m_controlsRadioSet.GetSelectedRadioButton().Text; }
         }
         internal UWB_XNALib.UWB_SceneNode CurrentNode {
             get {
