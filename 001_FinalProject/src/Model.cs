@@ -287,7 +287,7 @@ namespace FinalProject
 				coinTxf.toIdentity();
 				coinTxf.SetPivot(tempCenter);
 				
-				coinTxf.UpdateRotationXByRadian(1.5707964f);
+				coinTxf.UpdateRotationXByRadian(MathHelper.PiOver2);
 				coinTxf.setupModelStack(m_DrawHelper);
 				shadowPrim.Draw(m_DrawHelper.getLod(), m_DrawHelper);
 				
@@ -358,7 +358,7 @@ namespace FinalProject
 				shadowTxf.SetPivot(tigerPosition);//set the origin for the rotation at the circle center
 				//xform to give the circle the same orientation as the tiger
 				shadowTxf.SetRotation(node.getXFormInfo().GetRotation());
-				shadowTxf.UpdateRotationXByRadian(1.5707964f);//then flatten it with a rotation
+				shadowTxf.UpdateRotationXByRadian(MathHelper.PiOver2);//then flatten it with a rotation
 				shadowTxf.setupModelStack(m_DrawHelper);//apply models transforms to the shadow circle
 				shadow.Draw(lod, m_DrawHelper);
 				m_DrawHelper.popModelTransform();
@@ -397,7 +397,7 @@ namespace FinalProject
 				//xform to give the circle the same orientation as the tree
 				shadowTxf.SetRotation(m_Trees[i].getXFormInfo().GetRotation());
 				
-				shadowTxf.UpdateRotationXByRadian(1.5707964f);//then flatten it with a rotation
+				shadowTxf.UpdateRotationXByRadian(MathHelper.PiOver2);//then flatten it with a rotation
 				
 				shadowTxf.setupModelStack(m_DrawHelper);//apply models transforms to the shadow circle
 				
@@ -492,7 +492,7 @@ namespace FinalProject
                 vChangeRight = vChangeUp;
                 //match-up up-vectors
                 txfTemp = new UWB_XFormInfo();
-                txfTemp.UpdateRotationZByRadian(0.7853982f);
+                txfTemp.UpdateRotationZByRadian(MathHelper.PiOver4);
 
 				//check direction of rotation match
                 m_DrawHelper.pushModelTransform();
@@ -554,7 +554,7 @@ namespace FinalProject
                 vChangeRight = vChangeUp;
                 //match-up up-vectors
                 txfTemp = new UWB_XFormInfo();
-                txfTemp.UpdateRotationZByRadian(0.7853982f);
+                txfTemp.UpdateRotationZByRadian(MathHelper.PiOver4);
 				//check direction of rotation match
                 m_DrawHelper.pushModelTransform();
 				m_DrawHelper.initializeModelTransform();
@@ -849,10 +849,10 @@ namespace FinalProject
 			if(m_pActiveNode == pPenguin.GetNode()) {
 				//pan the camera
 				panViewAmount += direction.Y * TURN_RADIUS;
-				while(panViewAmount > 2*(float)Math.PI)
-					panViewAmount -= 2*(float)Math.PI;
-				while(panViewAmount < -2*(float)Math.PI)
-					panViewAmount = panViewAmount + 2*(float)Math.PI;
+				while(panViewAmount > MathHelper.TwoPi)
+					panViewAmount -= MathHelper.TwoPi;
+				while(panViewAmount < -MathHelper.TwoPi)
+					panViewAmount = panViewAmount + MathHelper.TwoPi;
 			} else {
 				nTxF.UpdateRotationXByRadian(direction.Y * TURN_RADIUS);
 			}
