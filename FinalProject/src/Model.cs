@@ -18,7 +18,7 @@ namespace FinalProject
 		public const int ALL_FINE = 0;
 		public const int HIT_TREE = 1;
 		public const int HIT_TIGER = 2;
-		const float TURN_RADIUS = 0.06544985f;
+		const float TURN_RADIANS = 0.06544985f;
 		
 		private ContentManager manager;
 		private SoundEffect coinSound, hitSound;
@@ -223,14 +223,14 @@ namespace FinalProject
 			// I is the original vector.
 			// N is the normal of the incident plane.
 			// R is the reflected vector.
-			float theta = vectorToReflect.Length();
+			float length = vectorToReflect.Length();
 			Vector3 n = planeNormal;
 			n.Normalize();
 			Vector3 i = vectorToReflect;
 			i.Normalize();
 			float cosStuff = Vector3.Dot(i, n);
 			
-			float hypotenuse = cosStuff*theta;
+			float hypotenuse = cosStuff*length;
 			
 			Vector3 reflectedVector = 2.0f*hypotenuse*n - vectorToReflect;
 			
@@ -845,18 +845,18 @@ namespace FinalProject
 			
 			UWB_XFormInfo nTxF = m_pActiveNode.getXFormInfo();
 			
-			nTxF.UpdateRotationYByRadian(direction.X * TURN_RADIUS);
+			nTxF.UpdateRotationYByRadian(direction.X * TURN_RADIANS);
 			if(m_pActiveNode == pPenguin.GetNode()) {
 				//pan the camera
-				panViewAmount += direction.Y * TURN_RADIUS;
+				panViewAmount += direction.Y * TURN_RADIANS;
 				while(panViewAmount > MathHelper.TwoPi)
 					panViewAmount -= MathHelper.TwoPi;
 				while(panViewAmount < -MathHelper.TwoPi)
 					panViewAmount = panViewAmount + MathHelper.TwoPi;
 			} else {
-				nTxF.UpdateRotationXByRadian(direction.Y * TURN_RADIUS);
+				nTxF.UpdateRotationXByRadian(direction.Y * TURN_RADIANS);
 			}
-			nTxF.UpdateRotationZByRadian (direction.Z * TURN_RADIUS);
+			nTxF.UpdateRotationZByRadian (direction.Z * TURN_RADIANS);
 			m_pActiveNode.setXFormInfo(nTxF);
 		}
 		

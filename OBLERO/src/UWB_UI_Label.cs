@@ -15,7 +15,7 @@ namespace OBLERO
         private Rectangle m_BackgroundDrawArea;
         private bool m_DrawSelectedBackground;       // If it should draw the selecting background
 
-        private static readonly string CONTENT_CHECKBOX_PATH_NAME = "Images/LabelSelectedBackground";
+        private static readonly string CONTENT_SELECTED_BACKGROUND_PATH_NAME = "Images/LabelSelectedBackground";
         private static Texture2D SELECTED_BACKGROUND_IMAGE;
         private static Rectangle SOURCE_BACKGROUND_IMAGE_RECTANGLE = new Rectangle(0, 0, 1, 1);
         private static int BACKGROUND_BORDER_LENGTH = 2;              // Length of the border around text when it is selcted
@@ -53,7 +53,7 @@ namespace OBLERO
 
         public static void InitializeImage(ContentManager content)
         {
-            SELECTED_BACKGROUND_IMAGE = content.Load<Texture2D>("..\\" + CONTENT_CHECKBOX_PATH_NAME);
+            SELECTED_BACKGROUND_IMAGE = content.Load<Texture2D>("..\\" + CONTENT_SELECTED_BACKGROUND_PATH_NAME);
         }
 
         public Vector2 Position

@@ -21,8 +21,8 @@ namespace XNA_UI_Controls{
         PrimitiveControl m_PrimitiveControl;
 
         public int CurrentHeight { get { return height; } }
-        public SceneTreeXformInfoPrimitiveControl(Point upperRight, UWB_XNALib.UWB_SceneNode rootNode, UWB_UI_GUI m_GUI, int sceneTreeHeight) :
-               this(upperRight, rootNode, m_GUI.GetBaseContainer(), sceneTreeHeight) { m_SceneTree.setGUI(m_GUI); }
+        public SceneTreeXformInfoPrimitiveControl(Point upperRight, UWB_XNALib.UWB_SceneNode rootNode, UWB_UI_GUI gui, int sceneTreeHeight) :
+               this(upperRight, rootNode, gui.GetBaseContainer(), sceneTreeHeight) { m_SceneTree.setGUI(gui); }
         // The custom Xform & Primitive contorls.
         public SceneTreeXformInfoPrimitiveControl(Point upperRight, UWB_XNALib.UWB_SceneNode rootNode, UWB_UI_Container container, int sceneTreeHeight) :
             base(upperRight.X, upperRight.Y, width, sceneTreeHeight + XformInfoControl.height + 240, Color.Transparent) { // width and height...
