@@ -379,6 +379,6 @@ namespace OBLERO
         private static readonly string CONTENT_BUTTON_PATH_NAME = "Images/Button";
         private static readonly int BUTTON_WIDTH = 73;
         private static readonly int BUTTON_HEIGHT = 22;
-        #endregion File ConstantsButton
+        #endregion File Constants
     }
 }
